@@ -29,7 +29,7 @@ public class BattleCharacterSelector : MonoBehaviour {
   private void DoChoose(GameObject target, MouseEventType type)
   {
     // Only the first click counts; later clicks are ignored once selected is set.
-    if(type != MouseEventType.clicked || selected)
+    if(type != MouseEventType.CLICK || selected)
       return;
     
     // Index in Characters is the choice passed on; BattleLevelManager treats 0 as dog and anything

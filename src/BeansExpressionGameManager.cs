@@ -9,6 +9,7 @@ using System.Collections;
 using EduUtils.Visual.FadeScreen;
 using UnityEngine.SceneManagement;
 using EduUtils.Sound;
+using EduUtils.Events;
 
 /// <summary>
 /// Bean matching game: pick the bean whose word index matches the bone's word. A wrong bean is

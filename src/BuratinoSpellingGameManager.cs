@@ -84,7 +84,7 @@ public class BuratinoSpellingGameManager : MainGameScript
     /// ignored so it cannot cost a second life.
     /// </summary>
     private void doLittleSignClick(ObjectSequence target, MouseEventType type) {
-        if ( type == MouseEventType.MOUSE_UP && canClick ) {
+        if ( type == MouseEventType.UP && canClick ) {
 
             //click sbagliato
             if ( littleSignBadClick.Contains(target) ) {
@@ -187,7 +187,7 @@ public class BuratinoSpellingGameManager : MainGameScript
 
     //quando finisce il fade della scena, va avanti con il gioco
     private void doFadeScreen(FadeScreen target, FadeState state) {
-        if ( state == FadeState.MIDDLE ) {
+        if ( state == FadeState.VISIBLE ) {
             PutQuestion();
         }
     }

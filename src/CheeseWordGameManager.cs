@@ -56,7 +56,7 @@ public class CheeseWordGameManager : MainGameScript {
 	
 	private void doCheeseClick(GameObject target, MouseEventType type)
 	{
-		if(type == MouseEventType.clicked && canClick)
+		if(type == MouseEventType.CLICK && canClick)
 		{
 			// A cheese already picked wrongly is ignored, so it cannot cost a second life.
 			if(cheeseBadClick.Contains(target))

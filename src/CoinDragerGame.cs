@@ -39,7 +39,7 @@ public class CoinDragerGame : MainGameScript
     {
         // The level is swapped while the screen is fully covered, and clicks are allowed again
         // only once it is invisible.
-        if (state==FadeState.FULL)
+        if (state==FadeState.VISIBLE)
         {
             ShowLevel();
         }

@@ -100,8 +100,8 @@ public class CoinDraggerShape : MonoBehaviour
                 int cellNumbers = (dif > 0 ? Mathf.FloorToInt(dif / 1.8f) : Mathf.CeilToInt(dif / 1.8f));
                 GridPoint addFactor = onYAxis ? new GridPoint(cellNumbers, 0) : new GridPoint(0, cellNumbers);
 
-                // The result is discarded, and inside the call setCoordinate changes a parameter,
-                // so this line does not change addFactor.
+                // GridPoint is a class, so setCoordinate inside the call clamps addFactor in place
+                // to the cells the shape can reach.
                 calculateCanMove(gridPosition, addFactor);
 
                 if (addFactor.x != 0 || addFactor.y != 0)

@@ -83,7 +83,7 @@ public class CrownWordGameManager : MainGameScript
 
     void doCrownClick(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.Click && canClick)
+        if(type == MouseEventType.CLICK && canClick)
         {
             HoverTarget(false, true);
 
@@ -110,7 +110,7 @@ public class CrownWordGameManager : MainGameScript
 
     void doFrameClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.Click && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             HoverTarget(true, false);
 

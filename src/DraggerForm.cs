@@ -196,11 +196,11 @@ using UnityEngine.Events;
 
         /// <summary>
         /// Marks the start cell and the cells the block spans, going right or up, as occupied.
-        /// DEFAULT cells hold no block and are skipped.
+        /// EMPTY cells hold no block and are skipped.
         /// </summary>
         void BlocksTheOccupiedCells()
         {
-            if (Grid[cell.x][cell.y].cellType == GridCell.CellType.DEFAULT)
+            if (Grid[cell.x][cell.y].cellType == GridCell.CellType.EMPTY)
                 return;
 
             cellNumberToCheck = TakesTheNumberOfOccupiedCells();

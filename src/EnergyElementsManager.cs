@@ -76,7 +76,7 @@ public class EnergyElementsManager : MonoBehaviour {
     }
 
     private void OnMagnetClick(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.MOUSE_UP && canClick && Patrocle.Mover.canMove) {
+        if (type == MouseEventType.UP && canClick && Patrocle.Mover.canMove) {
             // A hidden magnet slot gives nothing; a click on any shown slot spends the last shown
             // one.
             if ( ! target.activeSelf ) {

@@ -76,7 +76,7 @@ public class FanGameMainScript : EduUtils.Interface.MainGameScript {
 	
 	void FSCreenEvent (FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.IN_VISIBLE)
+		if (state == FadeState.VISIBLE)
 			ShowLevel ();
 		
 		if (state == FadeState.INVISIBLE) {

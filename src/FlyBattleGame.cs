@@ -72,9 +72,9 @@ public class FlyBattleGame : MainGameScript {
 
     private void FSCreen_FadeEvent(FadeScreen target, FadeState state)
     {
-        // The level index has already been advanced by CurrentLevel_LevelDone, so EXIT builds the
+        // The level index has already been advanced by CurrentLevel_LevelDone, so VISIBLE builds the
         // next level.
-        if(state == FadeState.EXIT)
+        if(state == FadeState.VISIBLE)
         {
             ShowLevel();
         }

@@ -38,7 +38,7 @@ public class GameButtonsAction : MonoBehaviour
 
     void ButtonActionClickEvent( GameObject target, MouseEventType type )
     {
-        if ( type == MouseEventType.MOUSE_CLICK && canClick )
+        if ( type == MouseEventType.CLICK && canClick )
         {
             // Lock before raising events so a handler can't cause a second action on the same
             // click.

@@ -63,7 +63,7 @@ public class GardenWordGameManager : MainGameScript
 
    void doBallClick( GameObject target, MouseEventType type )
    {
-      if ( type == MouseEventType.MOUSE_CLICK && canClick )
+      if ( type == MouseEventType.CLICK && canClick )
       {
          // A ball already picked wrongly this question is ignored, so one wrong ball costs at most
          // one life.

@@ -78,9 +78,9 @@ using UnityEngine;
 
         void DoFade(FadeScreen target, FadeState state)
         {
-            // ANEXT is the point in the fade where the screen is covered, so the level is rebuilt
+            // VISIBLE is the point in the fade where the screen is covered, so the level is rebuilt
             // while it cannot be seen.
-            if (state == FadeState.ANEXT)
+            if (state == FadeState.VISIBLE)
                 ShowLevel();
 
             if (state == FadeState.INVISIBLE)

@@ -75,7 +75,7 @@ public class LockGameManager : MainGameScript
     }
 
     private void doKeyClick(UnityEngine.GameObject target, MouseEventType type) {
-        if (type == MouseEventType.MOUSE_UP && canClick) {
+        if (type == MouseEventType.UP && canClick) {
 
             // Only the last wrong key is stored, so clicking that same key again does not cost
             // another life.
@@ -184,7 +184,7 @@ public class LockGameManager : MainGameScript
 
     //quando finisce il fade della scena, va avanti con il gioco
     void doFadeScreen(FadeScreen target, FadeState state) {
-        if (state == FadeState.MIDDLE) {
+        if (state == FadeState.VISIBLE) {
             PutQuestion();
         }
     }

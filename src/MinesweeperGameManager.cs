@@ -77,7 +77,7 @@ public class MinesweeperGameManager : MainGameScript
 
     void doCellClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.Click && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             if (DOTween.IsTweening("bar"))
             {

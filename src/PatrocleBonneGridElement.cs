@@ -76,7 +76,7 @@ public class PatrocleBonneGridElement : MainGameScript
 
     void GridCellClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // A click on a cell with no tile, such as one whose tile was just destroyed, is
             // ignored.

@@ -46,7 +46,7 @@ public class PatrocleContestGameManager : MainGameScript
 
     private void doWoodClick(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.MouseDown || !canClick) return;
+        if (type != MouseEventType.DOWN || !canClick) return;
         canClick = false;
         // Words are stored in pairs, and the even child index of a pair is the correct one.
         if (target.transform.GetChild(0).GetComponent<ObjectSequence>().CurrentChildIndex % 2 == 0)

@@ -97,7 +97,7 @@ public class PatrocleGridController : ObjectSequence
 
     void ClickedCell( GameObject target, MouseEventType type )
     {
-        if ( type == MouseEventType.MOUSE_CLICK && canClick )
+        if ( type == MouseEventType.CLICK && canClick )
         {
             CellType targetCell = target.GetComponent<CellType>();
             GridPoint targetCellPoint = Grid.getPositionOfDirectChild( targetCell );

@@ -100,7 +100,7 @@ public class PatrocleMainScript : MainGameScript
     }
     private void BushClickEvent(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseUp && patrocle.canClick)
+        if (type == MouseEventType.UP && patrocle.canClick)
         {
             if (patrocle.isHidden)
             {

@@ -164,7 +164,7 @@ public class PergamentGameManager : EduUtils.Interface.MainGameScript
 
 	void doFadeScreen(FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.IN_VISIBLE)
+		if (state == FadeState.VISIBLE)
 			PutQuestion ();
 	}
 

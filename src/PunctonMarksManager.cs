@@ -75,7 +75,7 @@ public class PunctonMarksManager : MainGameScript {
     }
 
     void doBigCircleClick(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.MouseDown) {
+        if (type == MouseEventType.DOWN) {
             if (!canClick) return;
 
             // A repeated wrong click on the same circle is ignored, so one mistake costs only one
@@ -175,7 +175,7 @@ public class PunctonMarksManager : MainGameScript {
             patrocle.setCurrentChildIndex(0);
 
         yield return new WaitForSeconds(.75f);
-        Vector3 pos = new Vector3(boatEnterXSecene, boat.position.y);
+        Vector3 pos = new Vector3(boatExitXSecene, boat.position.y);
         time = boatMoveTime.calcTime(boat.position, pos);
 
         // The exit leg lasts at least 1 s.

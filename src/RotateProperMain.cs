@@ -51,7 +51,7 @@ public class RotateProperMain : EduUtils.Interface.MainGameScript {
 			return;
 
 		// The screen is fully covered here, so the level swap is not seen.
-		if (state == FadeState.IN_VISIBLE) {
+		if (state == FadeState.VISIBLE) {
 			ShowLevel();
 		}
 		

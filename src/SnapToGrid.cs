@@ -26,7 +26,7 @@ public class SnapToGrid : MainGameScript
 
     private void FSCreen_FadeEvent(FadeScreen target, FadeState state)
     {
-        if (state == FadeState.FULL)
+        if (state == FadeState.VISIBLE)
         {
             ShowLevel();
         }
@@ -65,10 +65,11 @@ public class SnapToGrid : MainGameScript
     private void CurrentLevel_LevelDoneAction()
     {
         currenLevelIndex++;
-        // Past the last level it only logs; nothing more is shown.
+        // Past the last level the game is won.
         if (currenLevelIndex >= Levels.Length)
         {
             Debug.Log("END GAME GOOD!");
+            die(1);
             return;
         }
 

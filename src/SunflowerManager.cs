@@ -69,7 +69,7 @@ public class SunflowerManager : MainGameScript
 
     void doSunflowerClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // A flower counts once; repeat taps score nothing and cost no life.
             if (goodSunflowerClickList.Contains(target) || badSunflowerClickList.Contains(target))

@@ -34,7 +34,7 @@ public class Timberman : MonoBehaviour {
     public bool canCut = true;
 
     private void OnScreenClick(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.MouseDown) {
+        if (type == MouseEventType.DOWN) {
             if (!canCut)
                 return;
         }

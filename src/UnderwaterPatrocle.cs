@@ -103,7 +103,7 @@ public class UnderwaterPatrocle : MonoBehaviour
             {
                 child.gameObject.SetActive(false);
                 coll.enabled = true;
-                StartCoroutine(DoAnimSequence(false));
+                StartCoroutine(animCoroutine = DoAnimSequence(false));
             }
 
             #endregion

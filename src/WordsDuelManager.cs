@@ -186,7 +186,7 @@ public class WordsDuelManager : MainGameScript
 		if(lifeHUD.decreaseLifes() <= 0)
 		{
 			Debug.Log("End Game Bad");
-			die();
+			die(0);
 		}
 	}
 

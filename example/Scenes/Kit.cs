@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// What the scenes are built from: objects with a name, parent and position, sprites, colliders.
+/// A scene is built while EngineHost.Loading holds Awake back, as a Unity scene sets every inspector
+/// value before its objects wake.
+/// </summary>
+public static partial class Scenes {
+    static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0) {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        return go;
+    }
+
+    static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0) {
+        return Obj(name, parent.transform, x, y);
+    }
+
+    /// <summary>An object with a blank sprite.</summary>
+    static GameObject Sprite(string name, GameObject parent = null, float x = 0, float y = 0) {
+        GameObject go = Obj(name, parent != null ? parent.transform : null, x, y);
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    /// <summary>An object with a blank sprite and a box collider, so the mouse can reach it.</summary>
+    static GameObject Button(string name, GameObject parent = null, float x = 0, float y = 0, float w = 1, float h = 1) {
+        GameObject go = Sprite(name, parent, x, y);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        return go;
+    }
+
+    /// <summary>An inactive object holding templates and prefabs: what is cloned from it is active.</summary>
+    static GameObject Templates(string name = "Templates") {
+        GameObject go = Obj(name, (Transform)null, 100, 100);
+        go.SetActive(false);
+        return go;
+    }
+
+    static Camera MainCamera() {
+        GameObject go = Obj("Main Camera", (Transform)null, 0, 0);
+        go.transform.position = new Vector3(0, 0, -10);
+        go.tag = "MainCamera";
+        Camera cam = go.AddComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = 5;
+        return cam;
+    }
+
+    static AudioClip Clip(string name) {
+        AudioClip clip = AudioClip.Create(name, 1, 1, 44100, false);
+        return clip;
+    }
+}

@@ -1,0 +1,49 @@
+// Small working replacement of the maker's EduUtils library (written from its callers): SoundManager
+// and SoundClip. Clips are kept and "played" silently: a clip counts as playing for its length.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EduUtils.Sound {
+    public class SoundClip {
+        // AudioClip has no real length here, so every clip lasts this long.
+        public const float NominalLength = 0.5f;
+
+        public readonly AudioClip clip;
+        public readonly string channel;
+        float playedAt = float.NegativeInfinity;
+
+        public SoundClip(AudioClip clip, string channel) {
+            this.clip = clip;
+            this.channel = channel;
+        }
+
+        public float Length => NominalLength;
+
+        public bool IsPlaying => UnityEngine.Time.time < playedAt + Length;
+
+        public void Play() { playedAt = UnityEngine.Time.time; }
+    }
+
+    public class SoundManager {
+        static SoundManager instance;
+
+        static SoundManager() { EngineHost.Resetting += reset; }
+
+        readonly List<SoundClip> clips = new List<SoundClip>();
+
+        public static SoundManager getInstance() { return instance ?? (instance = new SoundManager()); }
+
+        // Drops the manager and its clips (a game calls it before setting up its sounds).
+        public static void reset() { instance = null; }
+
+        public SoundClip addSound(AudioClip clip, string channel) {
+            SoundClip s = new SoundClip(clip, channel);
+            clips.Add(s);
+            return s;
+        }
+
+        public void Play(SoundClip clip) { clip.Play(); }
+
+        public bool IsPlaying(SoundClip clip) { return clip.IsPlaying; }
+    }
+}

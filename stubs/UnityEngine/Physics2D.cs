@@ -1,0 +1,407 @@
+// Stand-in for Unity's 2D physics: Rigidbody2D, Collider2D (box, circle, polygon), Physics2D (a plain
+// step: gravity, velocity, push-out from solid colliders, trigger and collision messages; point,
+// circle and ray queries), Collision2D, RaycastHit2D. Not a real solver: shapes collide by their
+// world axis-aligned bounds and contacts never spin a body.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+
+    public sealed class Rigidbody2D : Component {
+        public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; } // kept for the callers; contacts never spin a body
+        public float gravityScale { get; set; } = 1f;
+        public float mass { get; set; } = 1f;
+
+        internal Vector2 force;
+        internal bool hasMove;
+        internal Vector2 moveTarget;
+
+        public Vector2 position {
+            get { Vector3 p = transform.position; return new Vector2(p.x, p.y); }
+            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        // A continuous force: applied over the next physics step (velocity += F / mass * dt).
+        public void AddForce(Vector2 force) {
+            this.force = this.force + force;
+        }
+
+        // Applied at the next physics step.
+        public void MovePosition(Vector2 position) {
+            moveTarget = position;
+            hasMove = true;
+        }
+    }
+
+    public class Collider2D : Behaviour {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+
+        public Rigidbody2D attachedRigidbody {
+            get {
+                for (Transform t = transform; t != null; t = t.parent) {
+                    Rigidbody2D rb = t.GetComponent<Rigidbody2D>();
+                    if (rb != null) return rb;
+                }
+                return null;
+            }
+        }
+
+        public Bounds bounds {
+            get {
+                Physics2D.Box b = WorldBox();
+                return new Bounds(new Vector3((b.x0 + b.x1) / 2, (b.y0 + b.y1) / 2, transform.position.z),
+                    new Vector3(b.x1 - b.x0, b.y1 - b.y0, 0));
+            }
+        }
+
+        public bool OverlapPoint(Vector2 point) {
+            return Contains(point);
+        }
+
+        internal virtual Physics2D.Box WorldBox() {
+            return Physics2D.BoxOf(new[] { World(Vector2.zero) });
+        }
+
+        internal virtual bool Contains(Vector2 p) {
+            return WorldBox().Contains(p.x, p.y);
+        }
+
+        internal Vector2 World(Vector2 local) {
+            Vector3 w = transform.TransformPoint(new Vector3(local.x + offset.x, local.y + offset.y, 0));
+            return new Vector2(w.x, w.y);
+        }
+    }
+
+    public sealed class BoxCollider2D : Collider2D {
+        public Vector2 size { get; set; } = new Vector2(1, 1);
+
+        Vector2[] Corners() {
+            float hx = size.x / 2, hy = size.y / 2;
+            return new[] { World(new Vector2(-hx, -hy)), World(new Vector2(hx, -hy)), World(new Vector2(-hx, hy)) };
+        }
+
+        internal override Physics2D.Box WorldBox() {
+            Vector2[] c = Corners();
+            return Physics2D.BoxOf(new[] { c[0], c[1], c[2], c[1] + c[2] - c[0] });
+        }
+
+        // Exact test in the box's own frame (rotation and scale included).
+        internal override bool Contains(Vector2 p) {
+            Vector2[] c = Corners();
+            Vector2 e1 = c[1] - c[0], e2 = c[2] - c[0], d = p - c[0];
+            float u = (d.x * e1.x + d.y * e1.y) / (e1.x * e1.x + e1.y * e1.y);
+            float v = (d.x * e2.x + d.y * e2.y) / (e2.x * e2.x + e2.y * e2.y);
+            return u >= -1e-5f && u <= 1 + 1e-5f && v >= -1e-5f && v <= 1 + 1e-5f;
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D {
+        public float radius { get; set; } = 0.5f;
+
+        internal float WorldRadius() {
+            Vector3 s = transform.lossyScale;
+            return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
+        }
+
+        internal override Physics2D.Box WorldBox() {
+            Vector2 c = World(Vector2.zero);
+            float r = WorldRadius();
+            return new Physics2D.Box { x0 = c.x - r, y0 = c.y - r, x1 = c.x + r, y1 = c.y + r };
+        }
+
+        internal override bool Contains(Vector2 p) {
+            Vector2 d = p - World(Vector2.zero);
+            float r = WorldRadius();
+            return d.x * d.x + d.y * d.y <= r * r;
+        }
+    }
+
+    public sealed class PolygonCollider2D : Collider2D {
+        public Vector2[] points { get; set; } = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+
+        Vector2[] WorldPoints() {
+            Vector2[] w = new Vector2[points.Length];
+            for (int i = 0; i < w.Length; i++) w[i] = World(points[i]);
+            return w;
+        }
+
+        internal override Physics2D.Box WorldBox() {
+            return points.Length == 0 ? base.WorldBox() : Physics2D.BoxOf(WorldPoints());
+        }
+
+        // Point in the polygon itself (crossing test); collisions use its bounds.
+        internal override bool Contains(Vector2 p) {
+            Vector2[] w = WorldPoints();
+            bool inside = false;
+            for (int i = 0, j = w.Length - 1; i < w.Length; j = i++) {
+                if ((w[i].y > p.y) != (w[j].y > p.y)
+                    && p.x < (w[j].x - w[i].x) * (p.y - w[i].y) / (w[j].y - w[i].y) + w[i].x)
+                    inside = !inside;
+            }
+            return inside;
+        }
+    }
+
+    // What one side receives: collider/gameObject/rigidbody/transform are the other side's.
+    public class Collision2D {
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get; internal set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+    }
+
+    public struct RaycastHit2D {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+        public static implicit operator bool(RaycastHit2D hit) {
+            return hit.collider != null;
+        }
+    }
+
+    public static class Physics2D {
+        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+
+        const float PenEps = 0.001f;  // overlaps smaller than this are contacts, not penetration
+        const float TouchEps = 0.01f; // solid colliders this close count as touching
+
+        internal struct Box {
+            public float x0, y0, x1, y1;
+            public bool Contains(float x, float y) { return x >= x0 && x <= x1 && y >= y0 && y <= y1; }
+            public float PenX(Box o) { return Mathf.Min(x1, o.x1) - Mathf.Max(x0, o.x0); }
+            public float PenY(Box o) { return Mathf.Min(y1, o.y1) - Mathf.Max(y0, o.y0); }
+        }
+
+        internal static Box BoxOf(Vector2[] pts) {
+            Box b = new Box { x0 = pts[0].x, y0 = pts[0].y, x1 = pts[0].x, y1 = pts[0].y };
+            foreach (Vector2 p in pts) {
+                b.x0 = Mathf.Min(b.x0, p.x); b.y0 = Mathf.Min(b.y0, p.y);
+                b.x1 = Mathf.Max(b.x1, p.x); b.y1 = Mathf.Max(b.y1, p.y);
+            }
+            return b;
+        }
+
+        class PairComparer : IEqualityComparer<(Collider2D, Collider2D)> {
+            public bool Equals((Collider2D, Collider2D) a, (Collider2D, Collider2D) b) {
+                return ReferenceEquals(a.Item1, b.Item1) && ReferenceEquals(a.Item2, b.Item2)
+                    || ReferenceEquals(a.Item1, b.Item2) && ReferenceEquals(a.Item2, b.Item1);
+            }
+            public int GetHashCode((Collider2D, Collider2D) p) {
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(p.Item1)
+                    ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(p.Item2);
+            }
+        }
+
+        // Pairs in contact after the last step; the value says whether it is a trigger pair.
+        static Dictionary<(Collider2D, Collider2D), bool> pairs = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
+
+        static Physics2D() {
+            EngineHost.Resetting += () => { pairs.Clear(); gravity = new Vector2(0, -9.81f); };
+        }
+
+        static List<Collider2D> Colliders() {
+            List<Collider2D> list = new List<Collider2D>();
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+                if (c != null && c.enabled && c.gameObject.activeInHierarchy) list.Add(c);
+            return list;
+        }
+
+        static bool Dynamic(Rigidbody2D rb) {
+            return rb != null && rb.bodyType == RigidbodyType2D.Dynamic;
+        }
+
+        public static void Simulate(float dt) {
+            List<Collider2D> all = Colliders();
+            foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>()) {
+                if (rb == null || rb.bodyType == RigidbodyType2D.Static) continue;
+                bool dynamic = rb.bodyType == RigidbodyType2D.Dynamic;
+                Vector2 move;
+                if (rb.hasMove) {
+                    move = rb.moveTarget - rb.position;
+                    rb.hasMove = false;
+                } else {
+                    if (dynamic) rb.velocity = rb.velocity + (gravity * rb.gravityScale + rb.force * (1f / rb.mass)) * dt;
+                    move = rb.velocity * dt;
+                }
+                rb.force = Vector2.zero;
+                if (!dynamic) {
+                    rb.position = rb.position + move;
+                    continue;
+                }
+                List<Collider2D> own = new List<Collider2D>(), others = new List<Collider2D>();
+                foreach (Collider2D c in all) {
+                    if (c.isTrigger) continue;
+                    if (c.attachedRigidbody == rb) own.Add(c); else others.Add(c);
+                }
+                MoveAxis(rb, own, others, 0, move.x);
+                MoveAxis(rb, own, others, 1, move.y);
+                PushOut(rb, own, others);
+            }
+            Contacts();
+        }
+
+        // Moves the body along one axis and stops it at the first solid collider it runs into.
+        static void MoveAxis(Rigidbody2D rb, List<Collider2D> own, List<Collider2D> others, int axis, float d) {
+            if (d == 0) return;
+            rb.position = rb.position + (axis == 0 ? new Vector2(d, 0) : new Vector2(0, d));
+            foreach (Collider2D o in own) {
+                foreach (Collider2D c in others) {
+                    Box a = o.WorldBox(), b = c.WorldBox();
+                    if (a.PenX(b) <= PenEps || a.PenY(b) <= PenEps) continue;
+                    float pen = axis == 0 ? (d > 0 ? a.x1 - b.x0 : b.x1 - a.x0) : (d > 0 ? a.y1 - b.y0 : b.y1 - a.y0);
+                    if (pen <= 0 || pen > Mathf.Abs(d) + PenEps) continue; // overlapped before this move
+                    float back = d > 0 ? -pen : pen;
+                    rb.position = rb.position + (axis == 0 ? new Vector2(back, 0) : new Vector2(0, back));
+                    rb.velocity = axis == 0 ? new Vector2(0, rb.velocity.y) : new Vector2(rb.velocity.x, 0);
+                }
+            }
+        }
+
+        // Whatever still overlaps goes out along the axis of least penetration.
+        static void PushOut(Rigidbody2D rb, List<Collider2D> own, List<Collider2D> others) {
+            foreach (Collider2D o in own) {
+                foreach (Collider2D c in others) {
+                    Box a = o.WorldBox(), b = c.WorldBox();
+                    float px = a.PenX(b), py = a.PenY(b);
+                    if (px <= PenEps || py <= PenEps) continue;
+                    Vector2 v = rb.velocity;
+                    if (px < py) {
+                        float dir = a.x0 + a.x1 < b.x0 + b.x1 ? -1 : 1;
+                        rb.position = rb.position + new Vector2(dir * px, 0);
+                        if (v.x * dir < 0) rb.velocity = new Vector2(0, v.y);
+                    } else {
+                        float dir = a.y0 + a.y1 < b.y0 + b.y1 ? -1 : 1;
+                        rb.position = rb.position + new Vector2(0, dir * py);
+                        if (v.y * dir < 0) rb.velocity = new Vector2(v.x, 0);
+                    }
+                }
+            }
+        }
+
+        static void Contacts() {
+            List<Collider2D> cols = Colliders();
+            Rigidbody2D[] bodies = new Rigidbody2D[cols.Count];
+            Box[] boxes = new Box[cols.Count];
+            for (int i = 0; i < cols.Count; i++) { bodies[i] = cols[i].attachedRigidbody; boxes[i] = cols[i].WorldBox(); }
+            var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
+            for (int i = 0; i < cols.Count; i++) {
+                for (int j = i + 1; j < cols.Count; j++) {
+                    if (bodies[i] == null && bodies[j] == null || bodies[i] == bodies[j]) continue;
+                    bool trigger = cols[i].isTrigger || cols[j].isTrigger;
+                    if (!trigger && !Dynamic(bodies[i]) && !Dynamic(bodies[j])) continue;
+                    float m = trigger ? -PenEps : TouchEps;
+                    if (boxes[i].PenX(boxes[j]) > -m && boxes[i].PenY(boxes[j]) > -m) now[(cols[i], cols[j])] = trigger;
+                }
+            }
+            var old = pairs;
+            pairs = now;
+            foreach (var kv in old) {
+                if (!now.TryGetValue(kv.Key, out bool t) || t != kv.Value) Send(kv.Key, kv.Value, "Exit2D");
+            }
+            foreach (var kv in now) {
+                Send(kv.Key, kv.Value, old.TryGetValue(kv.Key, out bool t) && t == kv.Value ? "Stay2D" : "Enter2D");
+            }
+        }
+
+        static void Send((Collider2D, Collider2D) p, bool trigger, string phase) {
+            SendTo(p.Item1, p.Item2, trigger, phase);
+            SendTo(p.Item2, p.Item1, trigger, phase);
+        }
+
+        static void SendTo(Collider2D self, Collider2D other, bool trigger, string phase) {
+            if (self == null || other == null || !self.gameObject.activeInHierarchy) return;
+            if (trigger) {
+                self.gameObject.SendMessage("OnTrigger" + phase, other, SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            Collision2D col = new Collision2D { collider = other, otherCollider = self, rigidbody = other.attachedRigidbody };
+            self.gameObject.SendMessage("OnCollision" + phase, col, SendMessageOptions.DontRequireReceiver);
+        }
+
+        public static Collider2D[] OverlapPointAll(Vector2 point) {
+            List<Collider2D> hits = new List<Collider2D>();
+            foreach (Collider2D c in Colliders())
+                if (c.Contains(point)) hits.Add(c);
+            return hits.ToArray();
+        }
+
+        // Of several colliders at the point, the front-most (smallest z; the latest found on a tie).
+        public static Collider2D OverlapPoint(Vector2 point) {
+            Collider2D best = null;
+            foreach (Collider2D c in OverlapPointAll(point))
+                if (best == null || c.transform.position.z <= best.transform.position.z) best = c;
+            return best;
+        }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) {
+            List<Collider2D> hits = new List<Collider2D>();
+            foreach (Collider2D c in Colliders()) {
+                float d2;
+                if (c is CircleCollider2D circle) {
+                    Vector2 d = point - circle.World(Vector2.zero);
+                    float r = circle.WorldRadius();
+                    d2 = Mathf.Max(0, Mathf.Sqrt(d.x * d.x + d.y * d.y) - r);
+                    d2 *= d2;
+                } else {
+                    Box b = c.WorldBox();
+                    float dx = Mathf.Max(Mathf.Max(b.x0 - point.x, 0), point.x - b.x1);
+                    float dy = Mathf.Max(Mathf.Max(b.y0 - point.y, 0), point.y - b.y1);
+                    d2 = dx * dx + dy * dy;
+                }
+                if (d2 <= radius * radius) hits.Add(c);
+            }
+            return hits.ToArray();
+        }
+
+        // The nearest collider along the ray; a zero direction finds the front-most one at the origin.
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) {
+            RaycastHit2D best = new RaycastHit2D();
+            float len = Mathf.Sqrt(direction.x * direction.x + direction.y * direction.y);
+            Vector2 dir = len > 0 ? direction * (1f / len) : Vector2.zero;
+            foreach (Collider2D c in Colliders()) {
+                float t;
+                if (c.Contains(origin)) t = 0;
+                else if (len == 0) continue;
+                else if (!RayHit(c, origin, dir, out t)) continue;
+                if (best.collider == null || t < best.distance
+                    || t == best.distance && c.transform.position.z <= best.collider.transform.position.z)
+                    best = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t };
+            }
+            return best;
+        }
+
+        static bool RayHit(Collider2D c, Vector2 o, Vector2 d, out float t) {
+            if (c is CircleCollider2D circle) {
+                Vector2 m = o - circle.World(Vector2.zero);
+                float r = circle.WorldRadius();
+                float b = m.x * d.x + m.y * d.y, q = m.x * m.x + m.y * m.y - r * r;
+                float disc = b * b - q;
+                t = -b - Mathf.Sqrt(Mathf.Max(disc, 0));
+                return disc >= 0 && t >= 0;
+            }
+            Box box = c.WorldBox();
+            float tmin = 0, tmax = float.PositiveInfinity;
+            t = 0;
+            for (int axis = 0; axis < 2; axis++) {
+                float p = axis == 0 ? o.x : o.y, v = axis == 0 ? d.x : d.y;
+                float lo = axis == 0 ? box.x0 : box.y0, hi = axis == 0 ? box.x1 : box.y1;
+                if (v == 0) {
+                    if (p < lo || p > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - p) / v, t2 = (hi - p) / v;
+                tmin = Mathf.Max(tmin, Mathf.Min(t1, t2));
+                tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
+            }
+            t = tmin;
+            return tmin <= tmax;
+        }
+    }
+}

@@ -33,10 +33,7 @@ namespace EduUtils.Common {
 
         public MultiDimensionalArray(int size) { elements = new T[size]; }
 
-        public T this[int index] {
-            get { return elements[index]; }
-            set { elements[index] = value; }
-        }
+        public T this[int index] => elements[index];
     }
 
     // The camera the games read the mouse through: the Camera on the same object, else Camera.main.

@@ -11,8 +11,7 @@ namespace EduUtils.Visual.FadeScreen {
         public delegate void FadeDeleage(FadeScreen target, FadeState state);
         [field: NonSerialized] public event FadeDeleage FadeEvent;
 
-        public FadeState state;
-        public float fadeInTime, fadeOutTime;
+        float fadeInTime, fadeOutTime;
         [NonSerialized] float elapsed;
         [NonSerialized] int phase; // 0 idle, 1 covering, 2 clearing
         [NonSerialized] int run;   // counts FadeInOut calls, so a handler may start a new fade
@@ -24,7 +23,6 @@ namespace EduUtils.Visual.FadeScreen {
             SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
             sr.sortingLayerName = sortingLayer;
             FadeScreen fs = go.AddComponent<FadeScreen>();
-            fs.state = start;
             fs.SetAlpha(start == FadeState.VISIBLE ? 1 : 0);
             return fs;
         }
@@ -68,7 +66,6 @@ namespace EduUtils.Visual.FadeScreen {
         }
 
         void SetState(FadeState s) {
-            state = s;
             if (FadeEvent != null) FadeEvent(this, s);
         }
 

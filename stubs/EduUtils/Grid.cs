@@ -25,7 +25,6 @@ namespace EduUtils.GameUtil {
         public static bool operator !=(GridPoint a, GridPoint b) { return !(a == b); }
         public override bool Equals(object o) { return o is GridPoint p && this == p; }
         public override int GetHashCode() { return x * 397 ^ y; }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     // T1 is the cell (GameObject or a component on each cell object), T2 the row type holding T1s.
@@ -59,13 +58,13 @@ namespace EduUtils.GameUtil {
             return t.GetComponent<T1>();
         }
 
-        public bool isInGrid(GridPoint p) {
+        bool InGrid(GridPoint p) {
             T2[] g = Rows();
             return p != null && p.x >= 0 && p.x < g.Length && p.y >= 0 && p.y < g[p.x].elements.Length;
         }
 
         // The cell at p, or null (default) outside the grid.
-        public T1 getChild(GridPoint p) { return isInGrid(p) ? grid[p.x].elements[p.y] : default(T1); }
+        public T1 getChild(GridPoint p) { return InGrid(p) ? grid[p.x].elements[p.y] : default(T1); }
 
         // Where the cell sits, or null if it isn't in the grid.
         public GridPoint getPositionOfDirectChild(T1 cell) {
@@ -87,27 +86,15 @@ namespace EduUtils.GameUtil {
         public GridPoint getPositionToLeft(GridPoint p) { return new GridPoint(p.x, p.y - 1); }
         public GridPoint getPositionToRight(GridPoint p) { return new GridPoint(p.x, p.y + 1); }
         public GridPoint getPositionAbove(T1 cell) { return getPositionAbove(getPositionOfDirectChild(cell)); }
-        public GridPoint getPositionBelow(T1 cell) { return getPositionBelow(getPositionOfDirectChild(cell)); }
-        public GridPoint getPositionToLeft(T1 cell) { return getPositionToLeft(getPositionOfDirectChild(cell)); }
         public GridPoint getPositionToRight(T1 cell) { return getPositionToRight(getPositionOfDirectChild(cell)); }
 
         public T1 getAbove(GridPoint p) { return getChild(getPositionAbove(p)); }
         public T1 getBelow(GridPoint p) { return getChild(getPositionBelow(p)); }
         public T1 getToLeft(GridPoint p) { return getChild(getPositionToLeft(p)); }
         public T1 getToRight(GridPoint p) { return getChild(getPositionToRight(p)); }
-        public T1 getAbove(T1 cell) { return getChild(getPositionAbove(cell)); }
-        public T1 getBelow(T1 cell) { return getChild(getPositionBelow(cell)); }
-        public T1 getToLeft(T1 cell) { return getChild(getPositionToLeft(cell)); }
-        public T1 getToRight(T1 cell) { return getChild(getPositionToRight(cell)); }
 
-        public bool hasAbove(GridPoint p) { return isInGrid(getPositionAbove(p)); }
-        public bool hasBelow(GridPoint p) { return isInGrid(getPositionBelow(p)); }
-        public bool hasToLeft(GridPoint p) { return isInGrid(getPositionToLeft(p)); }
-        public bool hasToRight(GridPoint p) { return isInGrid(getPositionToRight(p)); }
-        public bool hasAbove(T1 cell) { return isInGrid(getPositionAbove(cell)); }
-        public bool hasBelow(T1 cell) { return isInGrid(getPositionBelow(cell)); }
-        public bool hasToLeft(T1 cell) { return isInGrid(getPositionToLeft(cell)); }
-        public bool hasToRight(T1 cell) { return isInGrid(getPositionToRight(cell)); }
+        public bool hasAbove(T1 cell) { return InGrid(getPositionAbove(getPositionOfDirectChild(cell))); }
+        public bool hasBelow(T1 cell) { return InGrid(getPositionBelow(getPositionOfDirectChild(cell))); }
 
         // The positions around p that are in the grid: above, below, left, right, then (with
         // diagonals) above-left, above-right, below-left, below-right.
@@ -116,15 +103,14 @@ namespace EduUtils.GameUtil {
             int[,] steps = { { -1, 0 }, { 1, 0 }, { 0, -1 }, { 0, 1 }, { -1, -1 }, { -1, 1 }, { 1, -1 }, { 1, 1 } };
             for (int i = 0; i < (diagonals ? 8 : 4); i++) {
                 GridPoint n = new GridPoint(p.x + steps[i, 0], p.y + steps[i, 1]);
-                if (isInGrid(n)) result.Add(n);
+                if (InGrid(n)) result.Add(n);
             }
             return result.ToArray();
         }
 
-        public bool isNeighbor(GridPoint a, GridPoint b, bool diagonals = false) {
-            if (a == null || b == null) return false;
-            int dx = Math.Abs(a.x - b.x), dy = Math.Abs(a.y - b.y);
-            return diagonals ? Math.Max(dx, dy) == 1 : dx + dy == 1;
+        // Side by side in a row or a column (not diagonally).
+        public bool isNeighbor(GridPoint a, GridPoint b) {
+            return a != null && b != null && Math.Abs(a.x - b.x) + Math.Abs(a.y - b.y) == 1;
         }
 
         // Every cell, row by row.

@@ -8,8 +8,8 @@ namespace EduUtils.GameUtil {
     // blocked. When none is left: with autoReset the blocks are cleared and drawing starts over;
     // without it any number of the range is given (a repeat) and the blocks stay.
     public class RandomizerRule {
-        public int min, max;
-        public bool autoReset;
+        int min, max;
+        bool autoReset;
         readonly HashSet<int> blocks = new HashSet<int>();
         int lastBlock = -1;
 
@@ -35,7 +35,7 @@ namespace EduUtils.GameUtil {
 
         public void Reset() { blocks.Clear(); }
 
-        public virtual int next(bool resetIfEmpty) {
+        internal virtual int next(bool resetIfEmpty) {
             if (max < min) return -1;
             if (!hasNumbersLeft()) {
                 if (!(resetIfEmpty || autoReset)) {
@@ -55,8 +55,7 @@ namespace EduUtils.GameUtil {
     public static class RandomizerRules {
         // Shuffle-bag draws: every number once per round, then a new round (never runs dry).
         public class SemiRandom : RandomizerRule {
-            public SemiRandom() { }
-            public override int next(bool resetIfEmpty) { return base.next(true); }
+            internal override int next(bool resetIfEmpty) { return base.next(true); }
         }
     }
 

@@ -6,20 +6,20 @@ using UnityEngine;
 namespace EduUtils.Sound {
     public class SoundClip {
         // AudioClip has no real length here, so every clip lasts this long.
-        public const float NominalLength = 0.5f;
+        const float NominalLength = 0.5f;
 
-        public readonly AudioClip clip;
-        public readonly string channel;
+        readonly AudioClip clip;
+        readonly string channel;
         float playedAt = float.NegativeInfinity;
 
-        public SoundClip(AudioClip clip, string channel) {
+        internal SoundClip(AudioClip clip, string channel) {
             this.clip = clip;
             this.channel = channel;
         }
 
         public float Length => NominalLength;
 
-        public bool IsPlaying => UnityEngine.Time.time < playedAt + Length;
+        internal bool IsPlaying => UnityEngine.Time.time < playedAt + Length;
 
         public void Play() { playedAt = UnityEngine.Time.time; }
     }

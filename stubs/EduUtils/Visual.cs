@@ -59,7 +59,7 @@ namespace EduUtils.Visual {
 
     // Durations for moves at one speed: `distance` units take `time` seconds.
     public class TimeCalculator {
-        public float distance, time;
+        readonly float distance, time;
 
         public TimeCalculator(float distance, float time) {
             this.distance = distance;

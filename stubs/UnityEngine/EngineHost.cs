@@ -240,18 +240,22 @@ namespace UnityEngine {
             if (c is MonoBehaviour gone) Scheduler.Forget(gone);
         }
 
-        // Scene objects by name or path ("A/B"; "/A/B" starts at a root).
+        // Scene objects by name or path ("A/B"; "/A/B" starts at a root). An active match comes
+        // before an inactive one (a template and its clone's parts share names).
         internal static GameObject Find(string path, bool includeInactive) {
             bool rooted = path.StartsWith("/");
             string[] parts = path.TrimStart('/').Split('/');
             string rest = string.Join("/", parts, 1, parts.Length - 1);
+            GameObject inactive = null;
             foreach (GameObject go in GameObject.all) {
                 if (go.name != parts[0]) continue;
                 if (rooted && go.transform.parent != null) continue;
                 Transform t = parts.Length == 1 ? go.transform : go.transform.Find(rest);
-                if (t != null && (includeInactive || t.gameObject.activeInHierarchy)) return t.gameObject;
+                if (t == null) continue;
+                if (t.gameObject.activeInHierarchy) return t.gameObject;
+                if (includeInactive && inactive == null) inactive = t.gameObject;
             }
-            return null;
+            return inactive;
         }
     }
 }

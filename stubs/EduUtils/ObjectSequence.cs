@@ -15,11 +15,17 @@ namespace EduUtils.Visual {
         [NonSerialized] int shownIndex = -1;
         [NonSerialized] GameObject[] childObjects;
 
-        // The direct children in order, gathered in Awake (or on first use if asked before it).
+        // The objects it switches between: the list set in the inspector, else the direct children in
+        // order, gathered in Awake (or on first use if asked before it).
+        [SerializeField] GameObject[] listedChildren;
         public GameObject[] children {
             get {
                 if (childObjects == null) GatherChildren();
                 return childObjects;
+            }
+            set {
+                listedChildren = value;
+                childObjects = null;
             }
         }
 
@@ -60,6 +66,10 @@ namespace EduUtils.Visual {
         }
 
         void GatherChildren() {
+            if (listedChildren != null && listedChildren.Length > 0) {
+                childObjects = listedChildren;
+                return;
+            }
             childObjects = new GameObject[transform.childCount];
             for (int i = 0; i < childObjects.Length; i++) childObjects[i] = transform.GetChild(i).gameObject;
         }

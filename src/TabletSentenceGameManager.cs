@@ -108,7 +108,7 @@ public class TabletSentenceGameManager : MainGameScript
         // The sad mouth reverts only if input is still open; after a correct click or game over
         // the other sequence owns the mouth.
         if (canClick)
-            mouth.setCurrentChildIndex(1);
+            mouth.setCurrentChildIndex(0);
     }
 
     /// <summary>

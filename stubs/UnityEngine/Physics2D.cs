@@ -1,7 +1,8 @@
 // Stand-in for Unity's 2D physics: Rigidbody2D, Collider2D (box, circle, polygon), Physics2D (a plain
-// step: gravity, velocity, push-out from solid colliders, trigger and collision messages; point,
-// circle and ray queries), Collision2D, RaycastHit2D. Not a real solver: shapes collide by their
-// world axis-aligned bounds and contacts never spin a body.
+// step: gravity, velocity, push-out from solid colliders with friction, trigger and collision
+// messages; point, circle and ray queries), Collision2D, RaycastHit2D. Not a real solver: boxes
+// collide as turned rectangles (separating axes), circles and polygons by their world axis-aligned
+// bounds, and contacts never spin a body.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -69,6 +70,12 @@ namespace UnityEngine {
             return WorldBox().Contains(p.x, p.y);
         }
 
+        // The shape's world corners in order round it, as contacts see it: its bounds' by default.
+        internal virtual Vector2[] Outline() {
+            Physics2D.Box b = WorldBox();
+            return new[] { new Vector2(b.x0, b.y0), new Vector2(b.x1, b.y0), new Vector2(b.x1, b.y1), new Vector2(b.x0, b.y1) };
+        }
+
         internal Vector2 World(Vector2 local) {
             Vector3 w = transform.TransformPoint(new Vector3(local.x + offset.x, local.y + offset.y, 0));
             return new Vector2(w.x, w.y);
@@ -84,8 +91,13 @@ namespace UnityEngine {
         }
 
         internal override Physics2D.Box WorldBox() {
+            return Physics2D.BoxOf(Outline());
+        }
+
+        // The box turned and scaled with its object.
+        internal override Vector2[] Outline() {
             Vector2[] c = Corners();
-            return Physics2D.BoxOf(new[] { c[0], c[1], c[2], c[1] + c[2] - c[0] });
+            return new[] { c[0], c[1], c[1] + c[2] - c[0], c[2] };
         }
 
         // Exact test in the box's own frame (rotation and scale included).
@@ -171,12 +183,80 @@ namespace UnityEngine {
 
         const float PenEps = 0.001f;  // overlaps smaller than this are contacts, not penetration
         const float TouchEps = 0.01f; // solid colliders this close count as touching
+        const float Friction = 0.4f;  // the default material's, on both sides (no material is set)
 
         internal struct Box {
             public float x0, y0, x1, y1;
             public bool Contains(float x, float y) { return x >= x0 && x <= x1 && y >= y0 && y <= y1; }
             public float PenX(Box o) { return Mathf.Min(x1, o.x1) - Mathf.Max(x0, o.x0); }
             public float PenY(Box o) { return Mathf.Min(y1, o.y1) - Mathf.Max(y0, o.y0); }
+        }
+
+        // Separating-axis test of two convex outlines: the depth of overlap along the axis where it
+        // is least (negative: the gap), and that axis as the way out for a (pointing from b to a).
+        internal static float Overlap(Vector2[] a, Vector2[] b, out Vector2 normal) {
+            float least = float.PositiveInfinity;
+            normal = Vector2.zero;
+            for (int k = 0; k < 4; k++) {
+                Vector2 n = Axis(k < 2 ? a : b, k % 2);
+                if (n == Vector2.zero) continue;
+                Span(a, n, out float amin, out float amax);
+                Span(b, n, out float bmin, out float bmax);
+                float o = Mathf.Min(amax, bmax) - Mathf.Max(amin, bmin);
+                if (o < least) {
+                    least = o;
+                    normal = amin + amax < bmin + bmax ? n * -1f : n;
+                }
+            }
+            return least;
+        }
+
+        // How far a must go along the unit direction w to clear b (infinite if it never can).
+        internal static float Clearance(Vector2[] a, Vector2[] b, Vector2 w) {
+            float t = float.PositiveInfinity;
+            for (int k = 0; k < 4; k++) {
+                Vector2 n = Axis(k < 2 ? a : b, k % 2);
+                float wn = w.x * n.x + w.y * n.y;
+                if (Mathf.Abs(wn) < 1e-6f) continue;
+                Span(a, n, out float amin, out float amax);
+                Span(b, n, out float bmin, out float bmax);
+                t = Mathf.Min(t, wn > 0 ? (bmax - amin) / wn : (amax - bmin) / -wn);
+            }
+            return t;
+        }
+
+        // The unit normal of edge i (0: corners 0-1, 1: corners 1-2) of an outline.
+        static Vector2 Axis(Vector2[] q, int i) {
+            Vector2 e = q[i + 1] - q[i];
+            float len = Mathf.Sqrt(e.x * e.x + e.y * e.y);
+            return len > 0 ? new Vector2(-e.y / len, e.x / len) : Vector2.zero;
+        }
+
+        static void Span(Vector2[] q, Vector2 n, out float min, out float max) {
+            min = float.PositiveInfinity;
+            max = float.NegativeInfinity;
+            foreach (Vector2 p in q) {
+                float d = p.x * n.x + p.y * n.y;
+                min = Mathf.Min(min, d);
+                max = Mathf.Max(max, d);
+            }
+        }
+
+        // Distance from p to a convex outline (0 inside it).
+        static float Distance(Vector2[] q, Vector2 p) {
+            bool left = false, right = false; // inside when p is on one side of every edge
+            float best = float.PositiveInfinity;
+            for (int i = 0; i < q.Length; i++) {
+                Vector2 a = q[i], e = q[(i + 1) % q.Length] - a, d = p - a;
+                float cross = e.x * d.y - e.y * d.x;
+                left |= cross > 0;
+                right |= cross < 0;
+                float ee = e.x * e.x + e.y * e.y;
+                float t = ee > 0 ? Mathf.Clamp01((d.x * e.x + d.y * e.y) / ee) : 0;
+                Vector2 r = d - e * t;
+                best = Mathf.Min(best, Mathf.Sqrt(r.x * r.x + r.y * r.y));
+            }
+            return left && right ? best : 0;
         }
 
         internal static Box BoxOf(Vector2[] pts) {
@@ -251,15 +331,17 @@ namespace UnityEngine {
         static void MoveAxis(Rigidbody2D rb, List<Collider2D> own, List<Collider2D> others, int axis, float d) {
             if (d == 0) return;
             rb.position = rb.position + (axis == 0 ? new Vector2(d, 0) : new Vector2(0, d));
+            Vector2 back = axis == 0 ? new Vector2(d > 0 ? -1 : 1, 0) : new Vector2(0, d > 0 ? -1 : 1);
             foreach (Collider2D o in own) {
                 foreach (Collider2D c in others) {
-                    Box a = o.WorldBox(), b = c.WorldBox();
-                    if (a.PenX(b) <= PenEps || a.PenY(b) <= PenEps) continue;
-                    float pen = axis == 0 ? (d > 0 ? a.x1 - b.x0 : b.x1 - a.x0) : (d > 0 ? a.y1 - b.y0 : b.y1 - a.y0);
+                    Vector2[] a = o.Outline(), b = c.Outline();
+                    if (Overlap(a, b, out _) <= PenEps) continue;
+                    float pen = Clearance(a, b, back);
                     if (pen <= 0 || pen > Mathf.Abs(d) + PenEps) continue; // overlapped before this move
-                    float back = d > 0 ? -pen : pen;
-                    rb.position = rb.position + (axis == 0 ? new Vector2(back, 0) : new Vector2(0, back));
-                    rb.velocity = axis == 0 ? new Vector2(0, rb.velocity.y) : new Vector2(rb.velocity.x, 0);
+                    rb.position = rb.position + back * pen;
+                    Vector2 v = rb.velocity;
+                    rb.velocity = axis == 0 ? new Vector2(0, v.y) : new Vector2(v.x, 0);
+                    Rub(rb, back, Mathf.Abs(axis == 0 ? v.x : v.y));
                 }
             }
         }
@@ -268,28 +350,39 @@ namespace UnityEngine {
         static void PushOut(Rigidbody2D rb, List<Collider2D> own, List<Collider2D> others) {
             foreach (Collider2D o in own) {
                 foreach (Collider2D c in others) {
-                    Box a = o.WorldBox(), b = c.WorldBox();
-                    float px = a.PenX(b), py = a.PenY(b);
-                    if (px <= PenEps || py <= PenEps) continue;
+                    float pen = Overlap(o.Outline(), c.Outline(), out Vector2 n);
+                    if (pen <= PenEps) continue;
+                    rb.position = rb.position + n * pen;
                     Vector2 v = rb.velocity;
-                    if (px < py) {
-                        float dir = a.x0 + a.x1 < b.x0 + b.x1 ? -1 : 1;
-                        rb.position = rb.position + new Vector2(dir * px, 0);
-                        if (v.x * dir < 0) rb.velocity = new Vector2(0, v.y);
-                    } else {
-                        float dir = a.y0 + a.y1 < b.y0 + b.y1 ? -1 : 1;
-                        rb.position = rb.position + new Vector2(0, dir * py);
-                        if (v.y * dir < 0) rb.velocity = new Vector2(v.x, 0);
+                    float vn = v.x * n.x + v.y * n.y;
+                    if (vn < 0) {
+                        rb.velocity = v - n * vn;
+                        Rub(rb, n, -vn);
                     }
                 }
             }
+        }
+
+        // Friction of a stop against the unit normal n that took `stopped` speed off the body: the
+        // speed along the contact drops by up to Friction times that (so a body resting on a floor
+        // slows by friction x gravity).
+        static void Rub(Rigidbody2D rb, Vector2 n, float stopped) {
+            Vector2 v = rb.velocity, t = new Vector2(-n.y, n.x);
+            float vt = v.x * t.x + v.y * t.y;
+            float cut = Mathf.Min(Mathf.Abs(vt), Friction * stopped);
+            rb.velocity = v - t * (vt > 0 ? cut : -cut);
         }
 
         static void Contacts() {
             List<Collider2D> cols = Colliders();
             Rigidbody2D[] bodies = new Rigidbody2D[cols.Count];
             Box[] boxes = new Box[cols.Count];
-            for (int i = 0; i < cols.Count; i++) { bodies[i] = cols[i].attachedRigidbody; boxes[i] = cols[i].WorldBox(); }
+            Vector2[][] outlines = new Vector2[cols.Count][];
+            for (int i = 0; i < cols.Count; i++) {
+                bodies[i] = cols[i].attachedRigidbody;
+                boxes[i] = cols[i].WorldBox();
+                outlines[i] = cols[i].Outline();
+            }
             var now = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
             for (int i = 0; i < cols.Count; i++) {
                 for (int j = i + 1; j < cols.Count; j++) {
@@ -297,7 +390,8 @@ namespace UnityEngine {
                     bool trigger = cols[i].isTrigger || cols[j].isTrigger;
                     if (!trigger && !Dynamic(bodies[i]) && !Dynamic(bodies[j])) continue;
                     float m = trigger ? -PenEps : TouchEps;
-                    if (boxes[i].PenX(boxes[j]) > -m && boxes[i].PenY(boxes[j]) > -m) now[(cols[i], cols[j])] = trigger;
+                    if (boxes[i].PenX(boxes[j]) > -m && boxes[i].PenY(boxes[j]) > -m
+                        && Overlap(outlines[i], outlines[j], out _) > -m) now[(cols[i], cols[j])] = trigger;
                 }
             }
             var old = pairs;
@@ -350,10 +444,8 @@ namespace UnityEngine {
                     d2 = Mathf.Max(0, Mathf.Sqrt(d.x * d.x + d.y * d.y) - r);
                     d2 *= d2;
                 } else {
-                    Box b = c.WorldBox();
-                    float dx = Mathf.Max(Mathf.Max(b.x0 - point.x, 0), point.x - b.x1);
-                    float dy = Mathf.Max(Mathf.Max(b.y0 - point.y, 0), point.y - b.y1);
-                    d2 = dx * dx + dy * dy;
+                    d2 = Distance(c.Outline(), point);
+                    d2 *= d2;
                 }
                 if (d2 <= radius * radius) hits.Add(c);
             }

@@ -32,18 +32,14 @@ public static partial class Scenes {
 
         GameObject patrocle = Sprite("Patrocle", null, -7, -2);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
 
-        GameObject stars = Obj("Stars", templates);
-        ParticleSystem.MainModule main = stars.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
+        GameObject stars = Effect("Stars", templates, 1);
 
         BeansExpressionGameManager game = Obj("Game").AddComponent<BeansExpressionGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.patrocle = patrocle.AddComponent<Animator>();
         game.patrocleInScreen = -2;
         game.patrocleOutScreen = -8;

@@ -43,14 +43,12 @@ public static partial class Scenes {
         GameObject buratino = Sprite("Buratino", null, 0.7f, 0);
         buratino.AddComponent<BurationPathMove>();
 
-        GameObject lives = Obj("Lives", (Transform)null, -7, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -7, 4.5f);
 
         BuratinoSpellingGameManager game = Obj("Game").AddComponent<BuratinoSpellingGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.buratino = buratino.AddComponent<Animator>();
         game.bigSign = bigSignWords;
         game.littleSigns = signs;

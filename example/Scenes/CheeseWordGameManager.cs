@@ -45,14 +45,12 @@ public static partial class Scenes {
         foreach (string pose in new[] { "idle", "sad", "jump", "eat", "run" })
             Sprite(pose, mouse);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
 
         CheeseWordGameManager game = Obj("Game").AddComponent<CheeseWordGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.cheesePrefab = cheese.transform;
         game.cheesePositions = spots;
         game.wordSets = wordSets.AddComponent<ObjectSequence>();

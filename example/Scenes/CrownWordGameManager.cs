@@ -37,10 +37,8 @@ public static partial class Scenes {
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
         game.clickFX = Clip("click");
-        GameObject lives = Obj("Lives", (Transform)null, -7, 4.5f);
-        for (int i = 0; i < 2; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(2, null, -7, 4.5f);
+        game.lifeHUD = lives;
 
         string[] sides = { "Left", "Right" };
         game.crowns = new Transform[2];

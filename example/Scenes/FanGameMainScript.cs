@@ -20,13 +20,11 @@ public static partial class Scenes {
         game.GoodFX = Clip("good");
         game.BadFX = Clip("bad");
         game.ClickFX = Clip("click");
-        game.PoofFX = FanEffect(templates, "Poof");
-        game.StarsFX = FanEffect(templates, "Stars");
+        game.PoofFX = Effect("Poof", templates, 0.5f).AddComponent<ParticleSystemCleaner>();
+        game.StarsFX = Effect("Stars", templates, 0.5f).AddComponent<ParticleSystemCleaner>();
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 2; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHud = lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(2, null, -4, 4.5f);
+        game.lifeHud = lives;
 
         GameObject animal = Button("AnimalButton", null, -8, 4);
         Sprite("Play", animal);
@@ -112,12 +110,5 @@ public static partial class Scenes {
         go.tag = tag;
         go.GetComponent<BoxCollider2D>().isTrigger = true;
         return go;
-    }
-
-    static ParticleSystemCleaner FanEffect(GameObject templates, string name) {
-        GameObject fx = Obj(name, templates);
-        ParticleSystem.MainModule main = fx.AddComponent<ParticleSystem>().main;
-        main.duration = 0.5f;
-        return fx.AddComponent<ParticleSystemCleaner>();
     }
 }

@@ -15,17 +15,15 @@ public static partial class Scenes {
         Camera cam = MainCamera();
         FollowerCam follower = cam.gameObject.AddComponent<FollowerCam>();
         GameObject templates = Templates();
-        ParticleSystemCleaner zap = GuliverEffect(templates, "Electrocution");
-        ParticleSystemCleaner blast = GuliverEffect(templates, "Explosion");
+        ParticleSystemCleaner zap = Effect("Electrocution", templates, 0.5f).AddComponent<ParticleSystemCleaner>();
+        ParticleSystemCleaner blast = Effect("Explosion", templates, 0.5f).AddComponent<ParticleSystemCleaner>();
 
         GuliverPuzzleGame game = Obj("GameManager").AddComponent<GuliverPuzzleGame>();
         game.GoodFX = Clip("good");
         game.badFX = Clip("bad");
         game.cam = cam;
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 2; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHud = lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(2, null, -4, 4.5f);
+        game.lifeHud = lives;
         game.ReloadBtn = Button("ReloadBtn", cam.gameObject, -8, 4).transform;
         game.Arrows = new[] { Sprite("left arrow", cam.gameObject, -8, -4).transform, Sprite("right arrow", cam.gameObject, -6, -4).transform };
         game.frame = Sprite("frame", cam.gameObject, 7, 3.5f);
@@ -142,12 +140,5 @@ public static partial class Scenes {
         TeleportDoor teleport = door.AddComponent<TeleportDoor>();
         teleport.tpButton = GuliverBox("Teleport" + name, level, x, 0.5f, 1, 1, false);
         return teleport;
-    }
-
-    static ParticleSystemCleaner GuliverEffect(GameObject templates, string name) {
-        GameObject fx = Obj(name, templates);
-        ParticleSystem.MainModule main = fx.AddComponent<ParticleSystem>().main;
-        main.duration = 0.5f;
-        return fx.AddComponent<ParticleSystemCleaner>();
     }
 }

@@ -12,9 +12,7 @@ public static partial class Scenes {
     public static void HexPuzzleMain() {
         MainCamera().gameObject.AddComponent<EDUCam>();
         GameObject templates = Templates();
-        GameObject stars = Obj("Stars", templates);
-        ParticleSystem.MainModule main = stars.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
+        GameObject stars = Effect("Stars", templates, 1);
 
         const float dy = 1.386f; // rows of pointy-top hexes 1.6 apart
         HexPuzzleMain game = Obj("Game").AddComponent<HexPuzzleMain>();

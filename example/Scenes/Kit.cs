@@ -1,3 +1,4 @@
+using EduUtils.Events;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,7 @@ public static partial class Scenes {
     }
 
     static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0) {
-        return Obj(name, parent.transform, x, y);
+        return Obj(name, parent != null ? parent.transform : null, x, y);
     }
 
     /// <summary>An object with a blank sprite.</summary>
@@ -36,6 +37,22 @@ public static partial class Scenes {
     static GameObject Templates(string name = "Templates") {
         GameObject go = Obj(name, (Transform)null, 100, 100);
         go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>A LifeHUD with a sprite a life.</summary>
+    static LifeHUD Lives(int count, GameObject parent, float x, float y) {
+        GameObject lives = Obj("Lives", parent, x, y);
+        for (int i = 0; i < count; i++)
+            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        return lives.AddComponent<LifeHUD>();
+    }
+
+    /// <summary>A particle effect that plays for the given seconds.</summary>
+    static GameObject Effect(string name, GameObject parent, float seconds) {
+        GameObject go = Obj(name, parent);
+        ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+        main.duration = seconds;
         return go;
     }
 

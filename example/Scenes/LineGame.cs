@@ -15,9 +15,7 @@ public static partial class Scenes {
         LineGame game = Obj("GameManager").AddComponent<LineGame>();
         game.GoodFX = Clip("good");
         game.ReloadButton = Button("ReloadButton", null, -8, 4).transform;
-        GameObject stars = Obj("Stars", templates);
-        ParticleSystem.MainModule main = stars.AddComponent<ParticleSystem>().main;
-        main.duration = 0.5f;
+        GameObject stars = Effect("Stars", templates, 0.5f);
         game.StarsFX = stars.AddComponent<ParticleSystemCleaner>();
 
         InputHandler one = LineLevel("Level 1", "A", -3, -2, "B", 3, -2, "C", 0, 2, "D", 5, 2);

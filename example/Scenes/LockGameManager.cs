@@ -41,14 +41,12 @@ public static partial class Scenes {
             keys[i] = key.transform;
         }
 
-        GameObject lives = Obj("Lives", (Transform)null, -6, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -6, 4.5f);
 
         LockGameManager game = Obj("Game").AddComponent<LockGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.lockGroupWord = lockWord;
         game.keysGroupWord = keyWords;
         game.lacat = padlock.transform;

@@ -39,15 +39,13 @@ public static partial class Scenes {
         Sprite("eating", ball);
         Sprite("hurt", ball);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
 
         PacmanWordGameManager game = Obj("Game").AddComponent<PacmanWordGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
         game.clickFX = Clip("click");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.ball = ball.AddComponent<ObjectSequence>();
         game.question = clue.AddComponent<ObjectSequence>();
         game.board = board;

@@ -13,9 +13,7 @@ public static partial class Scenes {
         GameObject templates = Templates();
         Transform frame = Sprite("Frame", templates).transform;
 
-        GameObject stars = Obj("Stars", templates);
-        ParticleSystem.MainModule main = stars.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
+        GameObject stars = Effect("Stars", templates, 1);
 
         PatrocleCatchFrogGame game = Obj("Game").AddComponent<PatrocleCatchFrogGame>();
         game.GoodFX = Clip("good");

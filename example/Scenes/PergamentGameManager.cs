@@ -34,10 +34,8 @@ public static partial class Scenes {
         PergamentGameManager game = Obj("Game").AddComponent<PergamentGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        GameObject lives = Obj("Lives", (Transform)null, -7, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(3, null, -7, 4.5f);
+        game.lifeHUD = lives;
         game.pergamentPrefab = prefab;
         // Only its children are read: the scroll's words.
         game.wordSet = prefab.wordGroup;

@@ -15,9 +15,7 @@ public static partial class Scenes {
         MainCamera();
         GameObject templates = Templates();
 
-        GameObject spoof = Obj("Spoof", templates);
-        ParticleSystem.MainModule main = spoof.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
+        GameObject spoof = Effect("Spoof", templates, 1);
         spoof.AddComponent<ParticleSystemCleaner>();
 
         GameObject boat = Sprite("Boat", null, -6, -3);
@@ -39,10 +37,8 @@ public static partial class Scenes {
         PunctonMarksManager game = Obj("Game").AddComponent<PunctonMarksManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
+        game.lifeHUD = lives;
         game.bigCircles = circles;
         game.paper = paper.AddComponent<ObjectSequence>();
         game.patrocle = patrocle;

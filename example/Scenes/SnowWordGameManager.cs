@@ -31,9 +31,7 @@ public static partial class Scenes {
         word.AddComponent<ObjectSequence>();
         Sprite("Highlight", snow).SetActive(false);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
         GameObject smoke = Sprite("Smoke", null, 0, 0);
         smoke.SetActive(false);
 
@@ -41,7 +39,7 @@ public static partial class Scenes {
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
         game.clickFX = Clip("click");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.sentences = sentences;
         game.sentencePrefab = sentences[0];
         game.snowPrefab = snow.transform;

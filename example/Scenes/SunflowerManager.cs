@@ -37,14 +37,12 @@ public static partial class Scenes {
         Sprite("happy", girl);
         Sprite("sad", girl);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
 
         SunflowerManager game = Obj("Game").AddComponent<SunflowerManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.lizuca = girl.AddComponent<ObjectSequence>();
         game.silabe = syllable.AddComponent<ObjectSequence>();
         game.sunflowerPrefab = flower.transform;

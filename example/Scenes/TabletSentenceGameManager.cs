@@ -35,14 +35,12 @@ public static partial class Scenes {
         Sprite("glad", mouth);
         Sprite("sad", mouth);
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 2; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(2, null, -4, 4.5f);
 
         TabletSentenceGameManager game = Obj("Game").AddComponent<TabletSentenceGameManager>();
         game.goodFX = Clip("good");
         game.badFX = Clip("bad");
-        game.lifeHUD = lives.AddComponent<LifeHUD>();
+        game.lifeHUD = lives;
         game.sentences = sentence.AddComponent<ObjectSequence>();
         game.paperPrefab = paper.AddComponent<ObjectSequence>();
         game.paperSpawnPositions = new Transform[] {

@@ -21,13 +21,11 @@ public static partial class Scenes {
         game.reloadButton = Button("reloadBtn", camera.gameObject, 7.5f, 4.5f).transform;
         game.CollectedNumber = TailorNumber("Collected", camera.gameObject, 5, 4.5f);
         game.ToCollectNumber = TailorNumber("ToCollect", camera.gameObject, 6, 4.5f);
-        GameObject lives = Obj("Lives", camera.gameObject, -7, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
-        game.lifeHud = lives.AddComponent<LifeHUD>();
-        game.collectFX = TailorEffect("Crumbs", templates);
-        ParticleSystemCleaner poof = TailorEffect("Poof", templates);
-        ParticleSystemCleaner splash = TailorEffect("Splash", templates);
+        LifeHUD lives = Lives(3, camera.gameObject, -7, 4.5f);
+        game.lifeHud = lives;
+        game.collectFX = Effect("Crumbs", templates, 1).AddComponent<ParticleSystemCleaner>();
+        ParticleSystemCleaner poof = Effect("Poof", templates, 1).AddComponent<ParticleSystemCleaner>();
+        ParticleSystemCleaner splash = Effect("Splash", templates, 1).AddComponent<ParticleSystemCleaner>();
 
         // Taylor: the pose children first (idle, hurt, run, jump, swing, stand), then feet and head.
         GameObject taylor = Obj("Taylor", (Transform)null, 0, -3.814175f);
@@ -130,13 +128,6 @@ public static partial class Scenes {
             go.GetComponent<BoxCollider2D>().size = new Vector2(w, h);
             return go;
         }
-    }
-
-    static ParticleSystemCleaner TailorEffect(string name, GameObject templates) {
-        GameObject go = Obj(name, templates);
-        ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
-        return go.AddComponent<ParticleSystemCleaner>();
     }
 
     /// <summary>A two-place number: Tens and Units, each a sequence of the digits 0-9.</summary>

@@ -33,16 +33,12 @@ public static partial class Scenes {
             Button("Tap right", null, 3, 0, 6, 10).transform,
         };
 
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life " + (i + 1), lives, i * 0.6f, 0);
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
 
-        GameObject stars = Obj("Stars", templates);
-        ParticleSystem.MainModule main = stars.AddComponent<ParticleSystem>().main;
-        main.duration = 1;
+        GameObject stars = Effect("Stars", templates, 1);
 
         TimbermanGame game = Obj("Game").AddComponent<TimbermanGame>();
-        game.lifeHud = lives.AddComponent<LifeHUD>();
+        game.lifeHud = lives;
         game.GoodFX = Clip("good");
         game.BadFX = Clip("bad");
         game.CutFX = Clip("cut");

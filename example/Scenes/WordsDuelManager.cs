@@ -52,10 +52,8 @@ public static partial class Scenes {
     }
 
     static LifeHUD WordsDuelLives() {
-        GameObject lives = Obj("Lives", (Transform)null, -4, 4.5f);
-        for (int i = 0; i < 3; i++)
-            Sprite("Life" + (i + 1), lives, i * 0.6f, 0);
-        return lives.AddComponent<LifeHUD>();
+        LifeHUD lives = Lives(3, null, -4, 4.5f);
+        return lives;
     }
 
     // A character: poses Idle, Good (holding the sword with the word it won), Bad, each outlined

@@ -35,7 +35,7 @@ public class PatrocleBonneGridElementTests {
                     .OrderBy(c => c.Item1 == bone.a && c.Item2 < bone.b ? 0 : 1).First();
                 p.Do("click Cell_" + pick.Item1 + "_" + pick.Item2, "wait 1.5");
             }
-            Assert.Contains("Bones eaten/Digit (-5, -4) [2]", p.Show("Bones eaten"));
+            Assert.Contains("Bones eaten/Units (-5, -4) [2]", p.Show("Bones eaten"));
             Assert.True(p.Won, p.Out);
         }
     }

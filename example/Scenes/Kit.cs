@@ -1,4 +1,5 @@
 using EduUtils.Events;
+using EduUtils.Visual;
 using UnityEngine;
 
 /// <summary>
@@ -54,6 +55,20 @@ public static partial class Scenes {
         ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
         main.duration = seconds;
         return go;
+    }
+
+    /// <summary>A number of one or two places (Tens, Units), each a sequence of the digits 0-9.</summary>
+    static ObjectSequenceNumberDisplay Number(string name, GameObject parent, float x, float y, int places) {
+        GameObject go = Obj(name, parent, x, y);
+        ObjectSequenceNumberDisplay display = go.AddComponent<ObjectSequenceNumberDisplay>();
+        display.numbers = new ObjectSequence[places];
+        for (int i = 0; i < places; i++) {
+            GameObject place = Obj(i < places - 1 ? "Tens" : "Units", go, i * 0.25f, 0);
+            for (int d = 0; d <= 9; d++)
+                Sprite(d.ToString(), place);
+            display.numbers[i] = place.AddComponent<ObjectSequence>();
+        }
+        return display;
     }
 
     static Camera MainCamera() {

@@ -39,8 +39,8 @@ public static partial class Scenes {
         PatrocleBonneGridElement game = Obj("Game").AddComponent<PatrocleBonneGridElement>();
         game.GoodFX = Clip("good");
         game.BamfFX = Clip("bamf");
-        game.ToCollect = PatrocleBonneNumber("Bones to eat", -5, -3);
-        game.Collected = PatrocleBonneNumber("Bones eaten", -5, -4);
+        game.ToCollect = Number("Bones to eat", null, -5, -3, 1);
+        game.Collected = Number("Bones eaten", null, -5, -4, 1);
         game.BonneJumpPosition = mouth.transform;
         game.patrocleEatAnim = dog.AddComponent<Animator>();
         game.bonePrefab = Sprite("Flying bone", templates).transform;
@@ -50,16 +50,5 @@ public static partial class Scenes {
         game.bonesToEat = 2;
         game.distance = 8;
         game.canClick = true;
-    }
-
-    // A one-digit number: its child shows one of the digits 0-9.
-    static ObjectSequenceNumberDisplay PatrocleBonneNumber(string name, float x, float y) {
-        GameObject display = Obj(name, (Transform)null, x, y);
-        GameObject digit = Obj("Digit", display);
-        for (int n = 0; n <= 9; n++)
-            Sprite(n.ToString(), digit);
-        ObjectSequenceNumberDisplay number = display.AddComponent<ObjectSequenceNumberDisplay>();
-        number.numbers = new ObjectSequence[] { digit.AddComponent<ObjectSequence>() };
-        return number;
     }
 }

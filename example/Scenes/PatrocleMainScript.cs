@@ -79,8 +79,8 @@ public static partial class Scenes {
         game.GoodFX = Clip("good");
         game.BadFX = Clip("bad");
         game.patrocle = patrocle;
-        game.ToCollectNumber = PatrocleMainNumber("ToCollect", 6);
-        game.CollectedNumber = PatrocleMainNumber("Collected", 7.5f);
+        game.ToCollectNumber = Number("ToCollect", null, 6, 4.5f, 1);
+        game.CollectedNumber = Number("Collected", null, 7.5f, 4.5f, 1);
         game.PoofFX = poof.AddComponent<ParticleSystemCleaner>();
         game.Bone = boneBar;
         game.Bones = points;
@@ -100,16 +100,5 @@ public static partial class Scenes {
         Sprite("Time", bubble, 0, 0.6f).AddComponent<ScalingBar>();
         bubble.SetActive(false);
         return bubble.transform;
-    }
-
-    // A one-digit number: an ObjectSequence of the digits 0-9.
-    static ObjectSequenceNumberDisplay PatrocleMainNumber(string name, float x) {
-        GameObject number = Obj(name, (Transform)null, x, 4.5f);
-        GameObject digit = Obj("Units", number);
-        for (int d = 0; d < 10; d++)
-            Sprite(d.ToString(), digit);
-        ObjectSequenceNumberDisplay display = number.AddComponent<ObjectSequenceNumberDisplay>();
-        display.numbers = new[] { digit.AddComponent<ObjectSequence>() };
-        return display;
     }
 }

@@ -83,8 +83,8 @@ public static partial class Scenes {
         rot.Level = level;
         level.Degetica = walker;
         level.main = game;
-        level.ToCollect = RotateNumber("StarsToCollect", root, -1, 5.5f);
-        level.Collected = RotateNumber("StarsCollected", root, 1, 5.5f);
+        level.ToCollect = Number("StarsToCollect", root, -1, 5.5f, 2);
+        level.Collected = Number("StarsCollected", root, 1, 5.5f, 2);
         level.ExitWall = doorWall.transform;
         level.ExitTransform = exit.transform;
         level.Stars = new StarsEventController[] { stars };
@@ -98,20 +98,5 @@ public static partial class Scenes {
         wall.tag = "wall";
         wall.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
         return wall;
-    }
-
-    /// <summary>A two-place number: Tens and Units, each a sequence of the digits 0-9.</summary>
-    static ObjectSequenceNumberDisplay RotateNumber(string name, GameObject parent, float x, float y) {
-        GameObject go = Obj(name, parent, x, y);
-        ObjectSequenceNumberDisplay display = go.AddComponent<ObjectSequenceNumberDisplay>();
-        display.numbers = new ObjectSequence[2];
-        string[] places = { "Tens", "Units" };
-        for (int i = 0; i < 2; i++) {
-            GameObject place = Obj(places[i], go, i * 0.25f, 0);
-            for (int d = 0; d <= 9; d++)
-                Sprite(d.ToString(), place);
-            display.numbers[i] = place.AddComponent<ObjectSequence>();
-        }
-        return display;
     }
 }

@@ -19,8 +19,8 @@ public static partial class Scenes {
         game.GoodFX = Clip("good");
         game.cam = cam;
         game.reloadButton = Button("reloadBtn", camera.gameObject, 7.5f, 4.5f).transform;
-        game.CollectedNumber = TailorNumber("Collected", camera.gameObject, 5, 4.5f);
-        game.ToCollectNumber = TailorNumber("ToCollect", camera.gameObject, 6, 4.5f);
+        game.CollectedNumber = Number("Collected", camera.gameObject, 5, 4.5f, 2);
+        game.ToCollectNumber = Number("ToCollect", camera.gameObject, 6, 4.5f, 2);
         LifeHUD lives = Lives(3, camera.gameObject, -7, 4.5f);
         game.lifeHud = lives;
         game.collectFX = Effect("Crumbs", templates, 1).AddComponent<ParticleSystemCleaner>();
@@ -128,20 +128,5 @@ public static partial class Scenes {
             go.GetComponent<BoxCollider2D>().size = new Vector2(w, h);
             return go;
         }
-    }
-
-    /// <summary>A two-place number: Tens and Units, each a sequence of the digits 0-9.</summary>
-    static ObjectSequenceNumberDisplay TailorNumber(string name, GameObject parent, float x, float y) {
-        GameObject go = Obj(name, parent, x, y);
-        ObjectSequenceNumberDisplay display = go.AddComponent<ObjectSequenceNumberDisplay>();
-        display.numbers = new ObjectSequence[2];
-        string[] places = { "Tens", "Units" };
-        for (int i = 0; i < 2; i++) {
-            GameObject place = Obj(places[i], go, i * 0.25f, 0);
-            for (int d = 0; d <= 9; d++)
-                Sprite(d.ToString(), place);
-            display.numbers[i] = place.AddComponent<ObjectSequence>();
-        }
-        return display;
     }
 }

@@ -60,16 +60,16 @@ namespace DG.Tweening {
                 () => from = getter(), p => setter(from + (endValue - from) * p));
         }
 
-        public static int Kill(object targetOrId, bool complete = false) {
-            return KillWhere(t => Matches(t, targetOrId), complete);
+        public static int Kill(object targetOrId) {
+            return KillWhere(t => Matches(t, targetOrId), false);
         }
 
         public static int KillAll(bool complete = false) {
             return KillWhere(t => true, complete);
         }
 
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false) {
-            return tweens.Exists(t => !t.killed && Matches(t, targetOrId) && !(alsoCheckIfIsPlaying && t.paused));
+        public static bool IsTweening(object targetOrId) {
+            return tweens.Exists(t => !t.killed && Matches(t, targetOrId));
         }
     }
 }

@@ -22,12 +22,12 @@ namespace DG.Tweening {
                 () => from = get(), p => set(Snap(mix(get(), from, p), snapping)));
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) {
-            return Vec(target, duration, snapping, () => target.position, v => target.position = v, (c, f, p) => Lerp(f, endValue, p));
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration) {
+            return Vec(target, duration, false, () => target.position, v => target.position = v, (c, f, p) => Lerp(f, endValue, p));
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) {
-            return Vec(target, duration, snapping, () => target.position, v => target.position = v,
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration) {
+            return Vec(target, duration, false, () => target.position, v => target.position = v,
                 (c, f, p) => new Vector3(f.x + (endValue - f.x) * p, c.y, c.z));
         }
 
@@ -40,13 +40,13 @@ namespace DG.Tweening {
             return Vec(target, duration, snapping, () => target.localPosition, v => target.localPosition = v, (c, f, p) => Lerp(f, endValue, p));
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) {
-            return Vec(target, duration, snapping, () => target.localPosition, v => target.localPosition = v,
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration) {
+            return Vec(target, duration, false, () => target.localPosition, v => target.localPosition = v,
                 (c, f, p) => new Vector3(f.x + (endValue - f.x) * p, c.y, c.z));
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) {
-            return Vec(target, duration, snapping, () => target.localPosition, v => target.localPosition = v,
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue, float duration) {
+            return Vec(target, duration, false, () => target.localPosition, v => target.localPosition = v,
                 (c, f, p) => new Vector3(c.x, f.y + (endValue - f.y) * p, c.z));
         }
 
@@ -86,7 +86,7 @@ namespace DG.Tweening {
             return Rot(target, endValue, duration, () => target.eulerAngles, q => target.rotation = q);
         }
 
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) {
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration) {
             return Rot(target, endValue, duration, () => target.localEulerAngles, q => target.localRotation = q);
         }
 
@@ -118,20 +118,18 @@ namespace DG.Tweening {
             return Jump(target, false, endValue, jumpPower, numJumps, duration, snapping);
         }
 
-        public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false) {
-            return Jump(target, true, endValue, jumpPower, numJumps, duration, snapping);
+        public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration) {
+            return Jump(target, true, endValue, jumpPower, numJumps, duration, false);
         }
 
-        // Shakes the local position along punch, vibrato half-swings fading out, back to the start;
-        // elasticity scales the swings to the opposite side.
-        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1, bool snapping = false) {
+        // Shakes the local position along punch, 10 half-swings fading out, back to the start.
+        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration) {
             Vector3 from = Vector3.zero;
             return DOTween.Add(new TweenerCore<Vector3, Vector3[], Vector3ArrayOptions>(), target, duration,
                 () => from = target.localPosition,
                 p => {
-                    float f = p >= 1 ? 0 : MathF.Sin(MathF.PI * vibrato * p) * (1 - p);
-                    if (f < 0) f *= elasticity;
-                    target.localPosition = Snap(from + punch * f, snapping);
+                    float f = p >= 1 ? 0 : MathF.Sin(MathF.PI * 10 * p) * (1 - p);
+                    target.localPosition = from + punch * f;
                 });
         }
 
@@ -152,8 +150,8 @@ namespace DG.Tweening {
                 });
         }
 
-        public static int DOKill(this Component target, bool complete = false) {
-            return DOTween.KillWhere(t => ReferenceEquals(t.target, target), complete);
+        public static int DOKill(this Component target) {
+            return DOTween.Kill(target);
         }
     }
 
@@ -200,16 +198,15 @@ namespace DG.Tweening {
             return t;
         }
 
-        public static TweenerCore<Vector3, Path, PathOptions> SetLookAt(this TweenerCore<Vector3, Path, PathOptions> t, float lookAhead,
-                Vector3? forwardDirection = null, Vector3? up = null) {
+        public static TweenerCore<Vector3, Path, PathOptions> SetLookAt(this TweenerCore<Vector3, Path, PathOptions> t, float lookAhead) {
             if (t != null) t.lookAhead = Math.Max(0.0001f, lookAhead);
             return t;
         }
     }
 
     public static class TweenExtensions {
-        public static void Kill(this Tween t, bool complete = false) {
-            if (t != null) t.Stop(complete);
+        public static void Kill(this Tween t) {
+            if (t != null) t.Stop(false);
         }
 
         public static T Pause<T>(this T t) where T : Tween {

@@ -9,16 +9,11 @@ namespace UnityEngine {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
 
-        // The first enabled camera tagged MainCamera, else the first enabled camera.
+        // The first enabled camera tagged MainCamera; null when there is none.
         public static Camera main {
             get {
-                Camera first = null;
-                foreach (Camera c in FindObjectsOfType<Camera>()) {
-                    if (!c.enabled) continue;
-                    if (c.CompareTag("MainCamera")) return c;
-                    if (first == null) first = c;
-                }
-                return first;
+                foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
             }
         }
 
@@ -30,7 +25,6 @@ namespace UnityEngine {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class Sprite : Object { }
@@ -38,15 +32,7 @@ namespace UnityEngine {
     public sealed class SpriteRenderer : Renderer {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
-
-        public override Bounds bounds {
-            get {
-                Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0));
-            }
-        }
     }
 
     public sealed class LineRenderer : Renderer {
@@ -56,11 +42,9 @@ namespace UnityEngine {
         public Color endColor { get; set; } = Color.white;
         public float startWidth { get; set; } = 1;
         public int positionCount {
-            get { return positions.Length; }
             set { Array.Resize(ref positions, Math.Max(0, value)); }
         }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
         public void SetPositions(Vector3[] ps) { Array.Copy(ps, positions, Math.Min(ps.Length, positions.Length)); }
     }
 
@@ -73,56 +57,46 @@ namespace UnityEngine {
         }
     }
 
-    // Alive for its duration after Play (looping: until Stop); plays when first active if playOnAwake.
+    // Alive for its duration after Play; plays when first active.
     public sealed class ParticleSystem : Component {
         float length = 5;
-        bool looping, playOnStart = true;
         [NonSerialized] bool playing;
         [NonSerialized] double startedAt;
 
         public struct MainModule {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get { return ps.length; } set { ps.length = value; } }
-            public bool loop { get { return ps.looping; } set { ps.looping = value; } }
-            public bool playOnAwake { get { return ps.playOnStart; } set { ps.playOnStart = value; } }
+            public float duration { set { ps.length = value; } }
         }
 
         public MainModule main => new MainModule(this);
-        public float duration => length;
-        public bool isPlaying => playing && (looping || !Lifecycle.Reached(startedAt + length));
-        public bool IsAlive(bool withChildren = true) {
+        public bool isPlaying => playing && !Lifecycle.Reached(startedAt + length);
+        public bool IsAlive(bool withChildren) {
             if (isPlaying) return true;
             if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p.isPlaying) return true;
             return false;
         }
 
-        public void Play(bool withChildren = true) {
+        public void Play(bool withChildren) {
             foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) {
                 p.playing = true;
                 p.startedAt = Lifecycle.clock;
             }
         }
-        public void Stop(bool withChildren = true) {
-            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }) p.playing = false;
-        }
 
         internal override void EngineAwake() {
-            if (playOnStart) Play(false);
+            Play(false);
         }
     }
 
     public sealed class AudioClip : Object {
-        public float length { get; private set; }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name };
         }
     }
 
     public static class Debug {
         public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void Break() { } // pauses the editor; a player ignores it
     }
@@ -145,13 +119,11 @@ namespace UnityEngine {
     public abstract class PropertyAttribute : Attribute { }
 
     public sealed class HeaderAttribute : PropertyAttribute {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public sealed class RangeAttribute : PropertyAttribute {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 }
 

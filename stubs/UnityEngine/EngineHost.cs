@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine {
     public static class Time {
         public static float deltaTime => EngineHost.FrameTime;
-        public static float fixedDeltaTime => EngineHost.FrameTime;
         public static float time => (float)Lifecycle.clock;
     }
 
@@ -63,12 +62,6 @@ namespace UnityEngine {
             }
         }
 
-        // Steps until that much game time has passed (at least one frame).
-        public static void Run(float seconds) {
-            double end = Lifecycle.clock + seconds;
-            do Step(); while (!Lifecycle.Reached(end));
-        }
-
         public static void SetKey(KeyCode key, bool held) { Input.pending.Add((key, held)); }
         public static void SetMouseButton(int button, bool held) { SetKey(KeyCode.Mouse0 + button, held); }
         public static void SetMouseWorld(Vector2 world) {
@@ -81,9 +74,9 @@ namespace UnityEngine {
             return GameObject.all.FindAll(go => go.transform.parent == null);
         }
 
-        // Like GameObject.Find but inactive objects too; "A/B/C" is a path from a root.
+        // An object by name, inactive ones too (an active match first); "A/B/C" is a path from a root.
         public static GameObject Find(string nameOrPath) {
-            return Lifecycle.Find(nameOrPath.Contains("/") && !nameOrPath.StartsWith("/") ? "/" + nameOrPath : nameOrPath, true);
+            return Lifecycle.Find(nameOrPath.Contains("/") && !nameOrPath.StartsWith("/") ? "/" + nameOrPath : nameOrPath);
         }
     }
 
@@ -170,7 +163,7 @@ namespace UnityEngine {
 
         internal static List<Component> ActiveComponents() {
             var list = new List<Component>();
-            foreach (GameObject go in GameObject.all.ToArray())
+            foreach (GameObject go in GameObject.all)
                 if (go.activeInHierarchy) list.AddRange(go.components);
             return list;
         }
@@ -222,8 +215,7 @@ namespace UnityEngine {
             }
             List<GameObject> tree = Tree(root);
             foreach (GameObject go in tree)
-                foreach (Component c in go.components.ToArray())
-                    if (c.onNow) { c.onNow = false; if (c is MonoBehaviour mb) Call(mb, "OnDisable"); }
+                foreach (Component c in go.components.ToArray()) TurnOff(c);
             foreach (GameObject go in tree) {
                 foreach (Component c in go.components.ToArray()) Destroyed(c);
                 go.destroyed = true;
@@ -234,15 +226,20 @@ namespace UnityEngine {
 
         static void Destroyed(Component c) {
             if (c.destroyed) return;
-            if (c.onNow) { c.onNow = false; if (c is MonoBehaviour m) Call(m, "OnDisable"); }
+            TurnOff(c);
             if (c.awoken && c is MonoBehaviour mb) Call(mb, "OnDestroy");
             c.destroyed = true;
             if (c is MonoBehaviour gone) Scheduler.Forget(gone);
         }
 
+        // OnDisable, if the component is on.
+        static void TurnOff(Component c) {
+            if (c.onNow) { c.onNow = false; if (c is MonoBehaviour mb) Call(mb, "OnDisable"); }
+        }
+
         // Scene objects by name or path ("A/B"; "/A/B" starts at a root). An active match comes
         // before an inactive one (a template and its clone's parts share names).
-        internal static GameObject Find(string path, bool includeInactive) {
+        internal static GameObject Find(string path) {
             bool rooted = path.StartsWith("/");
             string[] parts = path.TrimStart('/').Split('/');
             string rest = string.Join("/", parts, 1, parts.Length - 1);
@@ -253,7 +250,7 @@ namespace UnityEngine {
                 Transform t = parts.Length == 1 ? go.transform : go.transform.Find(rest);
                 if (t == null) continue;
                 if (t.gameObject.activeInHierarchy) return t.gameObject;
-                if (includeInactive && inactive == null) inactive = t.gameObject;
+                if (inactive == null) inactive = t.gameObject;
             }
             return inactive;
         }

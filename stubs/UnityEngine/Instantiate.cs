@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
     internal static class Cloner {
-        internal static T Clone<T>(T original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at) where T : Object {
+        internal static T Clone<T>(T original, Transform parent, (Vector3 pos, Quaternion rot)? at) where T : Object {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject src = original is Component oc ? oc.gameObject : original as GameObject;
@@ -27,7 +27,7 @@ namespace UnityEngine {
             if (at != null) {
                 t.position = at.Value.pos;
                 t.rotation = at.Value.rot;
-            } else if (parent == null || worldStays) {
+            } else if (parent == null) {
                 t.position = s.position;
                 t.rotation = s.rotation;
             }

@@ -14,15 +14,12 @@ namespace UnityEngine {
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => Mathf.Sqrt(sqrMagnitude);
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -105,7 +102,6 @@ namespace UnityEngine {
                 }
                 return new Vector3(Deg(ex), Deg(ey), Deg(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Deg(float rad) {
@@ -146,9 +142,6 @@ namespace UnityEngine {
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Mathf.Abs(Dot(a, b)) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public override bool Equals(object o) { return o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
         public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
@@ -182,7 +175,6 @@ namespace UnityEngine {
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color clear => new Color(0, 0, 0, 0);
-        public static Color black => new Color(0, 0, 0);
         public static Color white => new Color(1, 1, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color green => new Color(0, 1, 0);
@@ -231,8 +223,6 @@ namespace UnityEngine {
         static System.Random rng = new System.Random(0);
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
-
-        public static float value => (float)rng.NextDouble();
 
         public static float Range(float minInclusive, float maxInclusive) {
             return minInclusive + (maxInclusive - minInclusive) * (float)rng.NextDouble();

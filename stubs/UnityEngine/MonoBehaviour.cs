@@ -26,25 +26,23 @@ namespace UnityEngine {
         public Coroutine StartCoroutine(IEnumerator routine) {
             return Scheduler.Start(this, routine, null, null);
         }
-        public Coroutine StartCoroutine(string methodName, object value = null) {
-            var m = Lifecycle.Method(GetType(), methodName, value != null);
+        public Coroutine StartCoroutine(string methodName) {
+            var m = Lifecycle.Method(GetType(), methodName, false);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            var routine = (IEnumerator)m.Invoke(this, null);
             return Scheduler.Start(this, routine, methodName, null);
         }
         public void StopCoroutine(string methodName) { Scheduler.Stop(c => c.owner == this && c.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(c => c.owner == this && c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(c => c.owner == this && c == routine); }
         public void StopAllCoroutines() { Scheduler.Stop(c => c.owner == this); }
 
         public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) {
             Scheduler.AddInvoke(this, methodName, time, repeatRate);
         }
-        public void CancelInvoke() { Scheduler.invokes.RemoveAll(i => i.target == this); }
         public void CancelInvoke(string methodName) {
             Scheduler.invokes.RemoveAll(i => i.target == this && i.name == methodName);
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Object (names, destroyed == null, Destroy, Instantiate, Find*),
-// GameObject (components, active state, tags, Find) and Component / Behaviour.
+// GameObject (components, active state, tags) and Component / Behaviour.
 using System;
 using System.Collections.Generic;
 
@@ -39,25 +39,19 @@ namespace UnityEngine {
         }
 
         public static T Instantiate<T>(T original) where T : Object {
-            return Cloner.Clone(original, null, false, null);
+            return Cloner.Clone(original, null, null);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-            return Cloner.Clone(original, null, false, (position, rotation));
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-            return Cloner.Clone(original, parent, true, (position, rotation));
+            return Cloner.Clone(original, null, (position, rotation));
         }
         public static T Instantiate<T>(T original, Transform parent) where T : Object {
-            return Cloner.Clone(original, parent, false, null);
-        }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-            return Cloner.Clone(original, parent, worldPositionStays, null);
+            return Cloner.Clone(original, parent, null);
         }
 
         // Components (or GameObjects) of active scene objects, in creation order.
         public static T[] FindObjectsOfType<T>() where T : Object {
             List<T> found = new List<T>();
-            foreach (GameObject go in GameObject.all.ToArray()) {
+            foreach (GameObject go in GameObject.all) {
                 if (!go.activeInHierarchy) continue;
                 if (go is T g) found.Add(g);
                 foreach (Component c in go.components) if (c is T t && !c.destroyed) found.Add(t);
@@ -87,7 +81,6 @@ namespace UnityEngine {
         public GameObject gameObject => this;
         public string tag { get; set; }
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf => active;
         public bool activeInHierarchy {
@@ -122,48 +115,30 @@ namespace UnityEngine {
             foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false) {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() {
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
-        // Depth first, this object included; inactive objects only when asked.
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+        // Depth first, this object included; active objects only.
+        public T[] GetComponentsInChildren<T>() {
             List<T> list = new List<T>();
-            Collect(transform, includeInactive, list);
+            Collect(transform, list);
             return list.ToArray();
         }
-        static void Collect<T>(Transform t, bool includeInactive, List<T> list) {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+        static void Collect<T>(Transform t, List<T> list) {
+            if (!t.gameObject.activeInHierarchy) return;
             list.AddRange(t.gameObject.GetComponents<T>());
-            foreach (Transform child in t.children) Collect(child, includeInactive, list);
-        }
-        public T GetComponentInParent<T>() {
-            for (Transform t = transform; t != null; t = t.parent) {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
+            foreach (Transform child in t.children) Collect(child, list);
         }
 
         // Calls the named method on every MonoBehaviour of this object (disabled ones too; none when inactive).
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+        public void SendMessage(string methodName, object value, SendMessageOptions options) {
             if (!activeInHierarchy) return;
             bool received = false;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed) received |= Lifecycle.Call(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        // Active scene objects only; "A/B" is a path ("/A/B" from a root).
-        public static GameObject Find(string name) { return Lifecycle.Find(name, false); }
-        public static GameObject FindWithTag(string tag) {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag) {
-            return all.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
     }
 
@@ -173,17 +148,12 @@ namespace UnityEngine {
 
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
         public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-            go.SendMessage(methodName, value, options);
-        }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
         // Engine components' own start-up, when the object is first active (as Awake is for scripts).
         internal virtual void EngineAwake() { }

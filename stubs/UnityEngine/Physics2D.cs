@@ -13,7 +13,7 @@ namespace UnityEngine {
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; } // kept for the callers; contacts never spin a body
         public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
+        public float mass { get; } = 1f;
 
         internal Vector2 force;
         internal bool hasMove;
@@ -157,25 +157,15 @@ namespace UnityEngine {
         }
     }
 
-    // What one side receives: collider/gameObject/rigidbody/transform are the other side's.
+    // What one side receives: collider is the other side's.
     public class Collision2D {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct RaycastHit2D {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) {
-            return hit.collider != null;
-        }
     }
 
     public static class Physics2D {
@@ -288,8 +278,8 @@ namespace UnityEngine {
 
         static List<Collider2D> Colliders() {
             List<Collider2D> list = new List<Collider2D>();
-            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-                if (c != null && c.enabled && c.gameObject.activeInHierarchy) list.Add(c);
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>()) // alive, on active objects
+                if (c.enabled) list.Add(c);
             return list;
         }
 
@@ -415,7 +405,7 @@ namespace UnityEngine {
                 self.gameObject.SendMessage("OnTrigger" + phase, other, SendMessageOptions.DontRequireReceiver);
                 return;
             }
-            Collision2D col = new Collision2D { collider = other, otherCollider = self, rigidbody = other.attachedRigidbody };
+            Collision2D col = new Collision2D { collider = other };
             self.gameObject.SendMessage("OnCollision" + phase, col, SendMessageOptions.DontRequireReceiver);
         }
 
@@ -424,14 +414,6 @@ namespace UnityEngine {
             foreach (Collider2D c in Colliders())
                 if (c.Contains(point)) hits.Add(c);
             return hits.ToArray();
-        }
-
-        // Of several colliders at the point, the front-most (smallest z; the latest found on a tie).
-        public static Collider2D OverlapPoint(Vector2 point) {
-            Collider2D best = null;
-            foreach (Collider2D c in OverlapPointAll(point))
-                if (best == null || c.transform.position.z <= best.transform.position.z) best = c;
-            return best;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) {
@@ -464,7 +446,7 @@ namespace UnityEngine {
                 else if (!RayHit(c, origin, dir, out t)) continue;
                 if (best.collider == null || t < best.distance
                     || t == best.distance && c.transform.position.z <= best.collider.transform.position.z)
-                    best = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t };
+                    best = new RaycastHit2D { collider = c, distance = t };
             }
             return best;
         }

@@ -23,13 +23,6 @@ namespace UnityEngine {
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
-        public void SetSiblingIndex(int index) {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(System.Math.Clamp(index, 0, parentT.children.Count), this);
-        }
-
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays) {
             if (p == parentT) return;
@@ -81,7 +74,7 @@ namespace UnityEngine {
         // World scale, ignoring the skew a rotated parent would give.
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;

@@ -87,16 +87,17 @@ public static class Host {
     static void Command(string[] w) {
         switch (w[0]) {
             case "click":
-                if (w.Length == 2)
-                    MoveTo(Target(w[1]));
-                else if (w.Length == 3)
-                    MoveTo(new Vector2(Number(w[1]), Number(w[2])));
+                float x, y;
+                if (w.Length == 3 && IsNumber(w[1], out x) && IsNumber(w[2], out y))
+                    MoveTo(new Vector2(x, y));
+                else if (w.Length > 1)
+                    MoveTo(Target(Name(w, 1, w.Length)));
                 Step(1);
                 Press(true);
                 Press(false);
                 break;
             case "down":
-                MoveTo(Target(Arg(w, 1)));
+                MoveTo(Target(Name(w, 1, w.Length)));
                 Step(1);
                 Press(true);
                 break;
@@ -108,8 +109,8 @@ public static class Host {
                 Step(1);
                 break;
             case "drag": {
-                Vector2 from = Target(Arg(w, 1));
-                Vector2 by = new Vector2(Number(Arg(w, 2)), Number(Arg(w, 3)));
+                Vector2 from = Target(Name(w, 1, w.Length - 2));
+                Vector2 by = new Vector2(Number(w[w.Length - 2]), Number(w[w.Length - 1]));
                 MoveTo(from);
                 Step(1);
                 Press(true);
@@ -150,9 +151,20 @@ public static class Host {
         return w[i];
     }
 
+    /// <summary>The words from..to-1 as one name: names may hold spaces.</summary>
+    static string Name(string[] w, int from, int to) {
+        if (to <= from)
+            throw new HostException("missing argument to " + w[0]);
+        return string.Join(" ", w, from, to - from);
+    }
+
+    static bool IsNumber(string s, out float f) {
+        return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f);
+    }
+
     static float Number(string s) {
         float f;
-        if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+        if (!IsNumber(s, out f))
             throw new HostException("not a number: " + s);
         return f;
     }
@@ -194,7 +206,8 @@ public static class Host {
         Step(frames);
     }
 
-    /// <summary>Each active object's path and position, and the current child of each ObjectSequence.</summary>
+    /// <summary>Each active object's path and position, the current child of each ObjectSequence, the
+    /// state an Animator plays and how full a ScalingBar is.</summary>
     public static string Show() {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in EngineHost.RootObjects())
@@ -211,6 +224,12 @@ public static class Host {
         ObjectSequence seq = t.GetComponent<ObjectSequence>();
         if (seq != null && seq.CurrentChild != null)
             sb.Append(" [").Append(seq.CurrentChild.name).Append("]");
+        Animator anim = t.GetComponent<Animator>();
+        if (anim != null && anim.CurrentState != null)
+            sb.Append(" <").Append(anim.CurrentState).Append(">");
+        ScalingBar bar = t.GetComponent<ScalingBar>();
+        if (bar != null)
+            sb.Append(string.Format(CultureInfo.InvariantCulture, " {0:0}%", bar.precentage));
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++)
             Show(t.GetChild(i), path + "/", sb);

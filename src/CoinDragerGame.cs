@@ -61,9 +61,7 @@ public class CoinDragerGame : MainGameScript
     {
         GoodFXClip.Play();
         currentLevelIndex++;
-        // Compares against Length-1, so the game ends after the second-to-last level is cleared
-        // and the last entry is never shown.
-        if (currentLevelIndex >= Levels.Length-1)
+        if (currentLevelIndex >= Levels.Length)
         {
             Debug.Log("END GAME GOOD!");
             die(1);

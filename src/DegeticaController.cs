@@ -35,6 +35,12 @@ public class DegeticaController : MonoBehaviour {
 		pressed.Add(KeyCode.RightArrow,false);
 
 		kBoard.KeyBoardEvent += KBoard_KeyBoardEvent;
+		if(LeftArrow != null){
+			LeftArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
+		}
+		if(RightArrow != null){
+			RightArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
+		}
 		
 	}
 

@@ -59,6 +59,10 @@ public class GuliverController : MonoBehaviour
             pressed.Add(KeyCode.RightArrow, false);
 
             kBoard.KeyBoardEvent += new KeyboardEventSystem.KeyboardDelegate(KBoard_KeyBoardEvent);
+            if (LeftArrow != null)
+                LeftArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(OnArrowClickEvent);
+            if (RightArrow != null)
+                RightArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(OnArrowClickEvent);
 
             // Each event gets its own ColliderEventSystem component, so this object ends up with
             // four of them.
@@ -268,8 +272,7 @@ public class GuliverController : MonoBehaviour
         }
 
         /// <summary>
-        /// Handles the on-screen arrows. This class never subscribes this handler itself; OnDestroy
-        /// only removes it.
+        /// Handles the on-screen arrows.
         /// </summary>
         void OnArrowClickEvent(GameObject target, MouseEventType type)
         {

@@ -37,6 +37,7 @@ public class Timberman : MonoBehaviour {
         if (type == MouseEventType.DOWN) {
             if (!canCut)
                 return;
+            changeDirection(target == TapTransforms[0].gameObject ? "LEFT" : "RIGHT");
         }
     }
 

@@ -26,6 +26,18 @@ public class CatDogBattleTests {
         }
     }
 
+    /// <summary>A throw at full power near 45 degrees flies past the cat and lands on the ground far
+    /// behind it; that ends the turn and the cat throws.</summary>
+    [Fact]
+    public void TheLongestThrowLandsAndEndsTheTurn() {
+        using (Play p = new Play("CatDogBattle")) {
+            p.Do("click PickDog", "wait 5.6", "click", "wait 0.97", "click", "wait 4.4");
+            Assert.Single(p.Show("Cheese(Clone) (23."));
+            p.Do("wait 6");
+            Assert.Contains("Rival threw!", p.Out);
+        }
+    }
+
     [Fact]
     public void DroppingTheCheeseLetsTheCatWin() {
         using (Play p = new Play("CatDogBattle")) {

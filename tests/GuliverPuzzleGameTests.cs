@@ -25,6 +25,17 @@ public class GuliverPuzzleGameTests {
         }
     }
 
+    /// <summary>Holding an on-screen arrow walks Gulliver that way; letting go stops him.</summary>
+    [Fact]
+    public void HoldingAnArrowOnScreenWalksThatWay() {
+        using (Play p = new Play("GuliverPuzzleGame")) {
+            p.Do("down right arrow", "wait 1", "up", "wait 0.5");
+            Assert.Single(p.Show("Level 1(Clone)/Gulliver (-6.4"));
+            p.Do("down left arrow", "wait 0.5", "up", "wait 0.5");
+            Assert.Single(p.Show("Level 1(Clone)/Gulliver (-6.7"));
+        }
+    }
+
     /// <summary>Entering the laser while it is deadly takes a life and restarts the level.</summary>
     [Fact]
     public void WalkingIntoTheDeadlyLaserTwiceLoses() {

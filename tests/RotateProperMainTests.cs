@@ -24,6 +24,17 @@ public class RotateProperMainTests {
         }
     }
 
+    /// <summary>Holding an on-screen arrow walks Degetica that way; letting go stops her.</summary>
+    [Fact]
+    public void HoldingAnArrowOnScreenWalksThatWay() {
+        using (Play p = new Play("RotateProperMain")) {
+            p.Do("down right arrow", "wait 1", "up", "wait 0.5");
+            Assert.Single(p.Show("Level1(Clone)/Room/Degetica (-0.69"));
+            p.Do("down left arrow", "wait 0.5", "up", "wait 0.5");
+            Assert.Single(p.Show("Level1(Clone)/Room/Degetica (-0.85"));
+        }
+    }
+
     /// <summary>The countdown star is lost at zero; the door stays shut until Reload rebuilds the level.</summary>
     [Fact]
     public void ALostCountdownStarNeedsAReload() {

@@ -1,13 +1,26 @@
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ShellMainActionTests {
+    static float X(string line) {
+        return float.Parse(line.Split('(', ',')[1], CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Swims to each shell that `show` names open with a paper.</summary>
     [Fact]
-    public void SwimmingToAndFroOverTheShellsTakesEveryMapPiece() {
+    public void SwimmingToTheShellsOpenWithAPaperTakesEveryMapPiece() {
         using (Play p = new Play("ShellMainAction")) {
-            // Right to the third shell (x 4), left to the first (-4), back to the middle.
-            for (int i = 0; i < 12 && !p.Won; i++)
-                p.Do("hold RightArrow 0.9", "hold LeftArrow 1.6", "hold RightArrow 0.7");
+            for (int i = 0; i < 300 && !p.Won; i++) {
+                string open = p.Show("<shell_deschisa_hartie>").FirstOrDefault();
+                if (open == null) {
+                    p.Do("wait 0.1");
+                    continue;
+                }
+                float dx = X(open) - X(p.Show("Patrocle (")[0]);
+                p.Do((dx >= 0 ? "hold RightArrow " : "hold LeftArrow ") + Mathf.Max(0.2f, Mathf.Abs(dx) / 5).ToString(CultureInfo.InvariantCulture));
+            }
             Assert.True(p.Won, p.Out);
             Assert.Equal(3, p.Show("MapPieces/Map").Length);
             Assert.DoesNotContain("Take life!", p.Out);

@@ -2,13 +2,13 @@ using System.Linq;
 using Xunit;
 
 public class TimbermanTests {
-    /// <summary>Cuts from the side away from the lowest trunk's branch until the last trunk.</summary>
+    /// <summary>Taps the side away from the lowest trunk's branch until the last trunk.</summary>
     [Fact]
-    public void CuttingAwayFromTheBranchesWins() {
+    public void TappingAwayFromTheBranchesWins() {
         using (Play p = new Play("TimbermanGame")) {
             for (int i = 0; i < 30 && !p.Won; i++) {
                 string lowest = p.Show("Tree/Trunks/Trunk").First(l => l.EndsWith("(0, -3)"));
-                p.Do(lowest.Contains("left branch") ? "key RightArrow" : "key LeftArrow", "wait 0.1");
+                p.Do(lowest.Contains("left branch") ? "click Tap right" : "click Tap left", "wait 0.1");
             }
             p.Do("wait 3");
             Assert.True(p.Won, p.Out);
@@ -31,7 +31,9 @@ public class TimbermanTests {
     [Fact]
     public void TheBarRunningOutLoses() {
         using (Play p = new Play("TimbermanGame")) {
-            p.Do("wait 9.5");
+            p.Do("wait 5");
+            Assert.Single(p.Show("Timer bar (0, 4.5) 50%"));
+            p.Do("wait 4.5");
             Assert.False(p.Lost);
             p.Do("wait 1");
             Assert.True(p.Lost, p.Out);

@@ -23,8 +23,9 @@ public static partial class Scenes {
         manager.Cat = CatDogBattleSide(level, "motan", "cat", 6, cheese.transform);
         manager.Dog.RivalHeadPosition = manager.Cat.transform.Find("Head");
         manager.Cat.RivalHeadPosition = manager.Dog.transform.Find("Head");
-        // Missed throws end on the ground, 2.5 below the heads, under the characters' feet.
-        Obj("Ground", level, 0, -4).AddComponent<BoxCollider2D>().size = new Vector2(40, 1);
+        // Missed throws end on the ground, 2.5 below the heads, under the characters' feet; it reaches
+        // past the longest throw (full power at 45 degrees, about 44 units).
+        Obj("Ground", level, 0, -4).AddComponent<BoxCollider2D>().size = new Vector2(100, 1);
 
         BattleCharacterSelector selector = Obj("Selector").AddComponent<BattleCharacterSelector>();
         selector.Characters = new[] {

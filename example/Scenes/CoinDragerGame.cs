@@ -14,7 +14,6 @@ public static partial class Scenes {
         CoinDragerGame game = Obj("Game").AddComponent<CoinDragerGame>();
         game.GoodFX = Clip("good");
         game.ReloadButton = Button("Reload", null, 7.5f, 4.5f);
-        // The game ends once the second-to-last entry is cleared: the last one is never shown.
         game.Levels = new CoinDraggerLevel[] {
             CoinDragerLevel("Level1",
                 "..E...",

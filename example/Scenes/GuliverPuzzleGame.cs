@@ -5,11 +5,11 @@ using UnityEngine;
 
 public static partial class Scenes {
     /// <summary>
-    /// Gulliver: walk (arrow keys, no jump) to the Exit. Level 1: pass the Laser while it shows
-    /// [harmless] (entering it [deadly] costs a life), step on the Button to open the Door. Level
-    /// 2: the Wall is in the way, click TeleportA while standing in DoorA; step on the Button and
-    /// the crane drops its Bomb on the Trash; stand well away until it blows. ReloadBtn restarts a
-    /// level; minimap shows the level.
+    /// Gulliver: walk (arrow keys, or hold the left/right arrow on screen; no jump) to the Exit.
+    /// Level 1: pass the Laser while it shows [harmless] (entering it [deadly] costs a life), step
+    /// on the Button to open the Door. Level 2: the Wall is in the way, click TeleportA while
+    /// standing in DoorA; step on the Button and the crane drops its Bomb on the Trash; stand well
+    /// away until it blows. ReloadBtn restarts a level; minimap shows the level.
     /// </summary>
     public static void GuliverPuzzleGame() {
         Camera cam = MainCamera();
@@ -25,7 +25,7 @@ public static partial class Scenes {
         LifeHUD lives = Lives(2, null, -4, 4.5f);
         game.lifeHud = lives;
         game.ReloadBtn = Button("ReloadBtn", cam.gameObject, -8, 4).transform;
-        game.Arrows = new[] { Sprite("left arrow", cam.gameObject, -8, -4).transform, Sprite("right arrow", cam.gameObject, -6, -4).transform };
+        game.Arrows = new[] { Button("left arrow", cam.gameObject, -8, -4).transform, Button("right arrow", cam.gameObject, -6, -4).transform };
         game.frame = Sprite("frame", cam.gameObject, 7, 3.5f);
         GameObject minimap = Obj("minimap", cam.gameObject, 7, 3.5f);
         minimap.transform.localScale = Vector3.one / 4;
@@ -35,7 +35,7 @@ public static partial class Scenes {
         game.minimap = minimap.AddComponent<ObjectSequence>();
 
         // Level 1: a laser, then a button that opens the door before the exit.
-        LevelActionActivity one = GuliverLevel("Level 1", follower, zap);
+        LevelActionActivity one = GuliverLevel("Level 1", follower, zap, game.Arrows);
         GameObject laser = GuliverBox("Laser", one, -3, 0, 1, 6, true);
         laser.tag = "laser";
         Sprite("harmless", laser);
@@ -53,7 +53,7 @@ public static partial class Scenes {
         GuliverButton(one, 1, doorControl);
 
         // Level 2: teleport past the wall, then the crane's bomb clears the trash.
-        LevelActionActivity two = GuliverLevel("Level 2", follower, zap);
+        LevelActionActivity two = GuliverLevel("Level 2", follower, zap, game.Arrows);
         GuliverBox("Wall", two, -3, 0, 1, 6, false);
         TeleportDoor a = GuliverTeleport(two, "A", -4.5f), b = GuliverTeleport(two, "B", -1);
         a.SecondDoor = b.transform;
@@ -89,7 +89,7 @@ public static partial class Scenes {
 
     /// <summary>An inactive level at the origin: ground, side walls, Gulliver on the left and the
     /// Exit on the right.</summary>
-    static LevelActionActivity GuliverLevel(string name, FollowerCam follower, ParticleSystemCleaner zap) {
+    static LevelActionActivity GuliverLevel(string name, FollowerCam follower, ParticleSystemCleaner zap, Transform[] arrows) {
         GameObject root = Obj(name);
         root.SetActive(false);
         LevelActionActivity level = root.AddComponent<LevelActionActivity>();
@@ -108,6 +108,8 @@ public static partial class Scenes {
         level.guliver.minY = -10;
         level.guliver.electrocutionFX = zap;
         level.guliver.canMove = true;
+        level.guliver.LeftArrow = arrows[0];
+        level.guliver.RightArrow = arrows[1];
         return level;
     }
 

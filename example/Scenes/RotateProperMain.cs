@@ -3,9 +3,10 @@ using UnityEngine;
 
 public static partial class Scenes {
     /// <summary>
-    /// Rotate: Degetica walks with the Left/Right arrows (or A/D); pressing TurnClockwise or
-    /// TurnAnticlockwise turns the room a quarter while she stands still. Touch every star to open the
-    /// exit door, then walk into it. Reload restarts a level (a countdown star lost at 0 needs it).
+    /// Rotate: Degetica walks with the Left/Right arrows (or A/D, or by holding the left/right arrow
+    /// on screen); pressing TurnClockwise or TurnAnticlockwise turns the room a quarter while she
+    /// stands still. Touch every star to open the exit door, then walk into it. Reload restarts a
+    /// level (a countdown star lost at 0 needs it).
     /// </summary>
     public static void RotateProperMain() {
         MainCamera();
@@ -13,17 +14,18 @@ public static partial class Scenes {
         game.GoodFX = Clip("good");
         game.ClickFX = Clip("click");
         game.ReloadButton = Button("Reload", null, 7.5f, 4.5f).transform;
+        Transform[] arrows = { Button("left arrow", null, -7.5f, -4).transform, Button("right arrow", null, -6, -4).transform };
         // Level 1: the star lies on the floor to the left, the door is low in the right wall.
         // Level 2: a countdown star to the right; the door is high in the left wall, out of reach
         // until the room is turned.
         game.Levels = new LevelManager[] {
-            RotateLevel(game, "Level1", new Vector2(-2, -3.6f), 0, new Vector2(4.5f, -3.25f), new Vector2(1, 1.5f), -1),
-            RotateLevel(game, "Level2", new Vector2(2, -3.6f), 9, new Vector2(-4.5f, 3.25f), new Vector2(1, 1.5f), -2),
+            RotateLevel(game, "Level1", new Vector2(-2, -3.6f), 0, new Vector2(4.5f, -3.25f), new Vector2(1, 1.5f), -1, arrows),
+            RotateLevel(game, "Level2", new Vector2(2, -3.6f), 9, new Vector2(-4.5f, 3.25f), new Vector2(1, 1.5f), -2, arrows),
         };
     }
 
     /// <summary>An inactive level: a 10 x 10 room (walls tagged "wall") with one star and one door in a wall.</summary>
-    static LevelManager RotateLevel(RotateProperMain game, string name, Vector2 star, int countdown, Vector2 door, Vector2 doorSize, float startX) {
+    static LevelManager RotateLevel(RotateProperMain game, string name, Vector2 star, int countdown, Vector2 door, Vector2 doorSize, float startX, Transform[] arrows) {
         GameObject root = Obj(name);
         root.SetActive(false);
         GameObject room = Obj("Room", root);
@@ -69,6 +71,8 @@ public static partial class Scenes {
         walker.Feet = Obj("Feet", degetica, 0, -0.6f).transform;
         walker.accelaration = 0.1f;
         walker.moveSpeed = 3;
+        walker.LeftArrow = arrows[0];
+        walker.RightArrow = arrows[1];
         stars.Degetica = degetica.transform;
 
         PanelRotController rot = root.AddComponent<PanelRotController>();

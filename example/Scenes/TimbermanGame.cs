@@ -4,8 +4,8 @@ using UnityEngine;
 
 public static partial class Scenes {
     /// <summary>
-    /// Timberman: Left/Right arrow cut the lowest trunk from that side; the side of its branch costs
-    /// a life. The bar drains; cut until the last trunk.
+    /// Timberman: Left/Right arrow (or a click on Tap left / Tap right) cut the lowest trunk from that
+    /// side; the side of its branch costs a life. The bar drains; cut until the last trunk.
     /// </summary>
     public static void TimbermanGame() {
         MainCamera();

@@ -6,7 +6,7 @@ using EduUtils.Visual;
 
 namespace EduUtils.Events {
     // DOWN: pressed on the object. PRESSED: the button is held on it (raised with DOWN, and again
-    // on each mouse move while MouseEventProccessor captures moves). UP: released after a press on
+    // each frame it stays held, as the engine sends OnMouseDrag). UP: released after a press on
     // it. CLICK: released over the object it was pressed on. EXIT: the pointer left it.
     public enum MouseEventType { DOWN, UP, CLICK, PRESSED, EXIT }
 
@@ -17,7 +17,7 @@ namespace EduUtils.Events {
 
         public static MouseEventProccessor Instance => instance ?? (instance = new MouseEventProccessor());
 
-        // When on, a held button repeats PRESSED whenever the mouse moves.
+        // Set by the games that follow a drag; a held button repeats PRESSED each frame either way.
         public bool captureMouseMouveEvents;
     }
 
@@ -26,19 +26,12 @@ namespace EduUtils.Events {
         public delegate void MouseDelegate(T target, MouseEventType type);
         [field: NonSerialized] public event MouseDelegate MouseEvent;
 
-        [NonSerialized] Vector3 lastMouse;
-
         protected void OnMouseDown() {
-            lastMouse = Input.mousePosition;
             Raise(MouseEventType.DOWN);
             Raise(MouseEventType.PRESSED);
         }
 
-        protected void OnMouseDrag() {
-            if (!MouseEventProccessor.Instance.captureMouseMouveEvents || Input.mousePosition == lastMouse) return;
-            lastMouse = Input.mousePosition;
-            Raise(MouseEventType.PRESSED);
-        }
+        protected void OnMouseDrag() { Raise(MouseEventType.PRESSED); }
 
         protected void OnMouseUp() { Raise(MouseEventType.UP); }
         protected void OnMouseUpAsButton() { Raise(MouseEventType.CLICK); }

@@ -56,11 +56,6 @@ public static class Host {
         return true;
     }
 
-    /// <summary>True once the game has called die.</summary>
-    public static bool Over {
-        get { return over; }
-    }
-
     /// <summary>Runs one typed command; false for `quit`.</summary>
     public static bool Do(string line) {
         line = line.Trim();

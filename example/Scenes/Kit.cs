@@ -75,14 +75,11 @@ public static partial class Scenes {
         GameObject go = Obj("Main Camera", (Transform)null, 0, 0);
         go.transform.position = new Vector3(0, 0, -10);
         go.tag = "MainCamera";
-        Camera cam = go.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = 5;
-        return cam;
+        return go.AddComponent<Camera>();
     }
 
+    /// <summary>A silent clip half a second long.</summary>
     static AudioClip Clip(string name) {
-        AudioClip clip = AudioClip.Create(name, 1, 1, 44100, false);
-        return clip;
+        return AudioClip.Create(name, 22050, 1, 44100, false);
     }
 }

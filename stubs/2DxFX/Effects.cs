@@ -1,5 +1,5 @@
-// Stand-ins for the 2DxFX sprite effect components: they only hold whether they are on.
-// Nothing is drawn; the host's `show` and the tests read `enabled`.
+// Stand-ins for the 2DxFX sprite effect components: they only hold whether they are on
+// (Behaviour.enabled). Nothing is drawn.
 using UnityEngine;
 
 public class _2dxFX_GrayScale : MonoBehaviour {

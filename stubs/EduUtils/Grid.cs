@@ -12,7 +12,6 @@ namespace EduUtils.GameUtil {
     public class GridPoint {
         public int x, y;
 
-        public GridPoint() { }
         public GridPoint(int x, int y) { this.x = x; this.y = y; }
 
         public static GridPoint operator +(GridPoint a, GridPoint b) { return new GridPoint(a.x + b.x, a.y + b.y); }

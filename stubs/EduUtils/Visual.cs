@@ -5,7 +5,8 @@ using System;
 using UnityEngine;
 
 namespace EduUtils.Visual {
-    // Raises ParticleSystemDone once, when the ParticleSystem(s) of its object and children have ended.
+    // Raises ParticleSystemDone once, when the first ParticleSystem on its object or children (with
+    // that system's own children) has ended, or at once when there is none.
     public class ParticleSystemEvent : MonoBehaviour {
         public delegate void ParticlySystemDoneDelegate(ParticleSystemEvent target);
         [field: NonSerialized] public event ParticlySystemDoneDelegate ParticleSystemDone;

@@ -6,9 +6,6 @@ using System;
 namespace UnityEngine {
     // An orthographic camera: one world unit per screen unit, screen (0, 0) at the camera's position.
     public sealed class Camera : Behaviour {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5;
-
         // The first enabled camera tagged MainCamera; null when there is none.
         public static Camera main {
             get {
@@ -90,8 +87,10 @@ namespace UnityEngine {
     }
 
     public sealed class AudioClip : Object {
+        public float length { get; private set; } // seconds
+
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-            return new AudioClip { name = name };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 

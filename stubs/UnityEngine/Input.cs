@@ -7,7 +7,7 @@ namespace UnityEngine {
         Space = 32,
         A = 97, D = 100, S = 115, W = 119,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324
+        Mouse0 = 323
     }
 
     public static class Input {

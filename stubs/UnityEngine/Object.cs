@@ -69,7 +69,6 @@ namespace UnityEngine {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             this.name = name;
             tag = "Untagged";

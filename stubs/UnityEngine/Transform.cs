@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine: Transform (hierarchy, sibling order, local/world position,
+// Stand-in for the Unity engine: Transform (hierarchy, children in order, local/world position,
 // rotation and scale, point conversions).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentT;
 
@@ -21,7 +20,6 @@ namespace UnityEngine {
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays) {

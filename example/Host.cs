@@ -202,7 +202,7 @@ public static class Host {
     }
 
     /// <summary>Each active object's path and position, the current child of each ObjectSequence, the
-    /// state an Animator plays and how full a ScalingBar is.</summary>
+    /// state an Animator plays, how full a ScalingBar is and the size of a sprite the game sizes.</summary>
     public static string Show() {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in EngineHost.RootObjects())
@@ -225,6 +225,9 @@ public static class Host {
         ScalingBar bar = t.GetComponent<ScalingBar>();
         if (bar != null)
             sb.Append(string.Format(CultureInfo.InvariantCulture, " {0:0}%", bar.precentage));
+        SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
+        if (sprite != null && sprite.size != Vector2.one)
+            sb.Append(string.Format(CultureInfo.InvariantCulture, " {0:0.##} x {1:0.##}", sprite.size.x, sprite.size.y));
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++)
             Show(t.GetChild(i), path + "/", sb);

@@ -33,7 +33,11 @@ public class MinesweeperGameManagerTests {
     [Fact]
     public void ASafeClickRefillsTheTimeBarThatLosesWhenItRunsOut() {
         using (Play p = new Play("MinesweeperGameManager")) {
-            p.Do("wait 8", "click Cell_0_2", "wait 9.5");
+            p.Do("wait 8");
+            Assert.Single(p.Show("Time bar (0, 4) 0.79 x 0.3"));
+            p.Do("click Cell_0_2");
+            Assert.Single(p.Show("Time bar (0, 4) 3.99 x 0.3"));
+            p.Do("wait 9.5");
             Assert.DoesNotContain("[Bomb]", string.Join("\n", p.Show()));
             p.Do("wait 2");
             Assert.True(p.Lost, p.Out);

@@ -57,10 +57,14 @@ public class BombDestroyCounter : MonoBehaviour
                 DoBombExplosion();
             }
 
-            // Spin is capped at 5 so the bomb does not roll away too fast.
+            // Spin is capped at 5 either way so the bomb does not roll away too fast.
             if (rb.angularVelocity >= 5)
             {
                 rb.angularVelocity = 5;
+            }
+            else if (rb.angularVelocity <= -5)
+            {
+                rb.angularVelocity = -5;
             }
         }
 

@@ -206,7 +206,8 @@ public class BooringLevelManager : MonoBehaviour {
         if(!character.gameObject.activeSelf)
             return;
 
-        pathTween.Pause();
+        if (pathTween != null)
+            pathTween.Pause();
 	}
 
 	void doneTween()

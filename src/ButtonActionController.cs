@@ -17,6 +17,7 @@ public class ButtonActionController : MonoBehaviour
 
     private ObjectSequence buttonSequence;
     public bool inactive;
+    private int standing;
 
     // Start is called before the first frame update
     private void Start()
@@ -28,7 +29,8 @@ public class ButtonActionController : MonoBehaviour
 
     private void OnColliderExit(ColliderEventSystem eventTarget, Collider2D other)
     {
-        if (inactive)
+        // The button rises only when the last body standing on it leaves.
+        if (inactive || --standing > 0)
             return;
 
         buttonSequence.setCurrentChildIndex(0);
@@ -44,6 +46,7 @@ public class ButtonActionController : MonoBehaviour
     {
         if (inactive)
             return;
+        standing++;
 
         if (other.tag == "box")
         {

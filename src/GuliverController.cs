@@ -139,8 +139,9 @@ public class GuliverController : MonoBehaviour
 
                 door.isActive = true;
 
-                // The handler is added on every entry and never removed, so after several visits
-                // to the same door one click triggers several teleports.
+                // Removed first, so after several visits to the same door one click still
+                // teleports once.
+                door.TeleportDelegate -= new UnityAction<TeleportDoor, Transform>(Teleport_TeleportDelegate);
                 door.TeleportDelegate += new UnityAction<TeleportDoor, Transform>(Teleport_TeleportDelegate);
                 moving = false;
                 moveAxis = 0;

@@ -102,6 +102,9 @@ using UnityEngine;
             CurrentLevel = GameObject.Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
             minimap.setCurrentChildIndex(levelIndex);
             CurrentLevel.gameObject.SetActive(true);
+            // An open preview keeps the new level's player still too.
+            if (isPreviewOpen)
+                CurrentLevel.guliver.canMove = false;
             CurrentLevel.LevelDoneEvent += new UnityEngine.Events.UnityAction(DoneLevel);
             CurrentLevel.OnReloadEvent += new UnityEngine.Events.UnityAction<bool>(DoReload);
             CurrentLevel.OnDisableEvent += new UnityEngine.Events.UnityAction(DisableThis);

@@ -37,16 +37,15 @@ public class LevelManager : MonoBehaviour {
 	public bool canClick = true;
 
 	void Start () {
+		// Set before SetCadruIndex and SetNumberPositition, so those first calls see every star.
+		toCollectIndex = Stars.Length;
+
 		SetCadruIndex();
 
 		SetNumberPositition();
 
 		ExitTransform.gameObject.SetActive(false);
 		ExitTransform.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += DoExit;
-
-		// Set after SetCadruIndex and SetNumberPositition have already run, so those first calls
-		// see the inspector value.
-		toCollectIndex = Stars.Length;
 
 		foreach (StarsEventController _star in Stars)
 		{

@@ -38,9 +38,8 @@ public class ObstacleController : MonoBehaviour
 				lScale.x = (switchPos) ? 1 : -1;
 				transform.localScale = lScale;
 
-				// The second leg uses the same target as the first; if Left/Right are not
-				// reassigned between legs, the return leg targets the same point.
-				transform.DOMove((switchPos) ? Right.position : Left.position, time).SetEase(Ease.Linear).OnComplete(Move);
+				// The second leg goes back to where the first one started.
+				transform.DOMove((switchPos) ? Left.position : Right.position, time).SetEase(Ease.Linear).OnComplete(Move);
 			}
 			);
     }

@@ -42,6 +42,7 @@ public class TailorBodyController : MonoBehaviour
     private float canJumpCD = 0;
     private bool canJump = true;
     private IEnumerator waspsCoroutine;
+    private IEnumerator imuneCoroutine;
     public event UnityAction<GameObject> CollectBreads;
     public event UnityAction<Collider2D> StompedEnemy;
     public event UnityAction BeeHitAction;
@@ -75,14 +76,14 @@ public class TailorBodyController : MonoBehaviour
             firstInit = false;
             transform.gameObject.AddComponent<ColliderEventSystem>().ColliderEntered += TaylorBumpAction;
             transform.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += TaylorTriggerEnter;
+            // The first value of idleAnimDelay is saved as the fixed countdown length that Update
+            // and Reset restore.
+            idleAnimFixedDelay = idleAnimDelay;
         }
 
         pressed[KeyCode.LeftArrow] = false;
         pressed[KeyCode.RightArrow] = false;
         pressed[KeyCode.UpArrow] = false;
-        // The first value of idleAnimDelay is saved as the fixed countdown length that Update and
-        // Reset restore.
-        idleAnimFixedDelay = idleAnimDelay;
     }
 
     public void Reset()
@@ -344,7 +345,12 @@ public class TailorBodyController : MonoBehaviour
 
     internal void makeImune(float imuneDuration)
     {
-        StartCoroutine(doImune(imuneDuration));
+        // A new hit restarts the window: the running one and its blinking stop first.
+        if (imuneCoroutine != null)
+            StopCoroutine(imuneCoroutine);
+        CancelInvoke("doBlink");
+        imuneCoroutine = doImune(imuneDuration);
+        StartCoroutine(imuneCoroutine);
     }
 
     IEnumerator doImune(float imuneDuration = 1)

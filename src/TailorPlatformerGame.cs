@@ -146,6 +146,7 @@ public class TailorPlatformerGame :MainGameScript
 
             cLevel.OpenDoor(true);
 
+            canClick = false;
             FsScreen.FadeInOut(0.7f, 0.5f);
         }
         else

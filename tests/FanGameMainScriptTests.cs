@@ -15,6 +15,10 @@ public class FanGameMainScriptTests {
     public void PathsThroughEveryFanWin() {
         using (Play p = new Play("FanGameMainScript")) {
             p.Do("drag Mid 0 3", "click AnimalButton", "wait 10");
+            // The obstacle has reached x -1 and is on its way back.
+            p.Do("wait 12");
+            Assert.Empty(p.Show("Level 2(Clone)/Obstacle (-1, -1)"));
+            Assert.Single(p.Show("Level 2(Clone)/Obstacle ("));
             p.Do("drag MidA 0 3", "click AnimalButton", "wait 10");
             Assert.Equal(2, p.Out.Split("Level done!").Length - 1);
             for (int i = 0; i < 100 && CircleY(p) < 1.5f; i++)

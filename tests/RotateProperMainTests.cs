@@ -11,6 +11,9 @@ public class RotateProperMainTests {
     [Fact]
     public void TurningTheRoomBringsTheDoorDownAndBothLevelsWin() {
         using (Play p = new Play("RotateProperMain")) {
+            // The door stays shut and the target is the level's one star until it is collected.
+            Assert.Single(p.Show("Level1(Clone)/Room/ClosedDoor ("));
+            Assert.Single(p.Show("StarsToCollect/Units (-1, 5.26) [1]"));
             p.Do(Level1);
             Assert.Contains("END LEVEL GOOD!", p.Out);
             p.Do("hold RightArrow 1.6", "wait 0.5");

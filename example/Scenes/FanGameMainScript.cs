@@ -38,8 +38,8 @@ public static partial class Scenes {
         FanThing(one, "fan", "Fan", 0, 2);
         FanThing(one, "stone", "Stone", 2, -1);
 
-        // Level 2: the two midpoints are twins (drag one, both move); the obstacle walks on the
-        // straight line from x 1 to x -1 and stays there.
+        // Level 2: the two midpoints are twins (drag one, both move); the obstacle walks to and fro
+        // on the straight line between x 1 and x -1.
         BooringLevelManager two = FanLevel("Level 2", out points);
         DragableLimit a = FanMidpoint(points, "MidA", -2, -1, -5, 1);
         DragableLimit b = FanMidpoint(points, "MidB", 2, -1, -1, 5);

@@ -92,7 +92,6 @@ public static partial class Scenes {
         level.ExitWall = doorWall.transform;
         level.ExitTransform = exit.transform;
         level.Stars = new StarsEventController[] { stars };
-        level.toCollectIndex = 1;
         level.needToCollectAll = true;
         return level;
     }

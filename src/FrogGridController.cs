@@ -89,11 +89,14 @@ public class FrogGridController : ObjectSequence
             distanceArray.Add( distance );
         }
 
+        // With no free neighbour the frog stays where it is.
+        if ( validCell.Count == 0 )
+            return;
+
         GridPoint goToCell = new GridPoint( 0, 0 );
 
         // The frog moves at random if the dog is far off, else to the free neighbour farthest from
-        // the dog, the first one on a tie. This throws if there is no free neighbour, since Max on
-        // an empty list fails.
+        // the dog, the first one on a tie.
         if ( distanceArray.Max() > 6 )
         {
             goToCell = GetRandomNeighbor( validCell );

@@ -51,9 +51,9 @@ public class LevelGrid : MonoBehaviour
     {
         if (index > 0)
         {
-            // A new MouseEventSystem is added on every change to a non-empty child, so switching
-            // back to a child it already had adds a second listener.
-            MouseEventSystem mou = target.CurrentChild.AddComponent<MouseEventSystem>() as MouseEventSystem;
+            // A child shown before keeps its MouseEventSystem and one listener.
+            MouseEventSystem mou = target.CurrentChild.GetOrAddComponent<MouseEventSystem>();
+            mou.MouseEvent -= LevelGrid_MouseEvent;
             mou.MouseEvent += LevelGrid_MouseEvent;
         }
        

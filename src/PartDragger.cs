@@ -183,8 +183,9 @@ public class PartDragger : MonoBehaviour
 
         }
 
-		// A bad drop tweens back to the start, then restores the shapes' local layout and unlocks
-		// input.
+		// A bad drop lets go of the part and tweens it back to the start, then restores the shapes'
+		// local layout and unlocks input.
+		dragTarget = null;
 		float dur = tCalc.calcTime(transform.position, startPosition);
         transform.DOMove(startPosition, dur).OnComplete(() =>
         {

@@ -366,9 +366,11 @@ public class PatrocleBonneGridElement : MainGameScript
         {
             bonneFound = true;
             TakeBonne();
+            // The bone's slot is empty again and its refill is pending.
+            hasEmpty = true;
         }
-        // epochIndex from 2 keeps the half-built opening grid from triggering a shuffle.
-        if (NoMoreMoves() && epochIndex >= 2)
+        // Only a full grid is checked; the refill still pending does the check once it is full.
+        if (!hasEmpty && NoMoreMoves() && epochIndex >= 2)
         {
             Debug.Log("No more moves...mix grid!");
             canClick = false;
@@ -513,6 +515,10 @@ public class PatrocleBonneGridElement : MainGameScript
             }
         }
         yield return new WaitForSeconds(0.5f);
-        canClick = true;
+        // A layout with still no move is shuffled again.
+        if (NoMoreMoves())
+            StartCoroutine(ShuffleGrid());
+        else
+            canClick = true;
     }
 }

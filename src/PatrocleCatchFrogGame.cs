@@ -48,7 +48,7 @@ public class PatrocleCatchFrogGame : MainGameScript
 
     void DoFade( FadeScreen target, FadeState state )
     {
-        if ( state == FadeState.INVISIBLE )
+        if ( state == FadeState.VISIBLE )
         {
             ShowLevel();
         }
@@ -96,7 +96,7 @@ public class PatrocleCatchFrogGame : MainGameScript
     {
         levelIndex++;
 
-        // The fade's invisible step calls ShowLevel for the new index.
+        // The fade calls ShowLevel for the new index while the screen is covered.
         if ( levelIndex < Levels.Length )
         {
         FSCreen.FadeInOut( 0.7f, 0.5f );

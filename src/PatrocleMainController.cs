@@ -48,13 +48,12 @@ public class PatrocleMainController : MonoBehaviour
     }
     void DoPatrocleBar()
     {
-        // Scales the drain time by the current fill, so the bar keeps the same rate. Note the
-        // field is overwritten: at 50% a 40 s duration becomes 20 s and stays 20 s for later
-        // calls.
-        decreaseBarDuration = (patrocleBar.precentage * decreaseBarDuration) / 100;
+        // Scales the drain time by the current fill, so the bar keeps the same rate: at 50% a
+        // 40 s duration drains in 20 s.
+        float duration = (patrocleBar.precentage * decreaseBarDuration) / 100;
         // Only one bar tween is tracked; callers kill the old one before calling again, or the
         // earlier tween keeps draining and can still end the game.
-        barTween = DOTween.To(getBarPrecentage, setBarPrecentage, 0, decreaseBarDuration).SetEase(Ease.Linear).OnComplete(BarTweenDone);
+        barTween = DOTween.To(getBarPrecentage, setBarPrecentage, 0, duration).SetEase(Ease.Linear).OnComplete(BarTweenDone);
     }
     float getBarPrecentage()
     {
@@ -144,9 +143,10 @@ public class PatrocleMainController : MonoBehaviour
         if (CollectDone != null)
             CollectDone();
     }
-    private void FixedUpdate()
+    private void Update()
     {
-        // Any click while hidden brings the dog out, not only clicks on the bush.
+        // Read once a frame, so no click is missed or taken twice. Any click while hidden brings
+        // the dog out, not only clicks on the bush.
         if(Input.GetMouseButtonDown(0) && isHidden)
         {
             ShowPatrocle();
@@ -165,8 +165,8 @@ public class PatrocleMainController : MonoBehaviour
             MoveTo(clickPosition);
             moving = true;
         }
-        // Runs every physics step, not just on clicks, so the animation falls back to idle when
-        // the walk tween finishes.
+        // Runs every frame, not just on clicks, so the animation falls back to idle when the walk
+        // tween finishes.
         DoSwitchDirection(clickPosition);
     }
     void MoveTo(Vector3 pos)
@@ -202,10 +202,10 @@ public class PatrocleMainController : MonoBehaviour
     {
         if (!canClick)
             return;
-        canClick = false;
-        canMove = false;
         if (!isHidden)
         {
+            canClick = false;
+            canMove = false;
             isImune = true;
             transform.DOKill();
             

@@ -28,7 +28,7 @@ public class Shell : MonoBehaviour
     private void Shell_TriggerEntered(ColliderEventSystem eventTarget, Collider2D other)
     {
         // Only an open shell holding paper that was not yet taken reacts to a touch.
-        if (!hasPapper || collected)
+        if (!isOpen || !hasPapper || collected)
             return;
 
         collected = true;

@@ -76,6 +76,7 @@ public class WitchGameControll : ObjectSequence
 
             // Flies to a random slot over 1 s after a 0.5 s delay. Shooting and the bar step are
             // set only on arrival.
+            canShoot = false;
             transform.DOMove(Level.WitchPositions[Level.PointRandom.getRandom(false)].position, 1f).SetDelay(0.5f).SetEase(Ease.Linear).OnComplete(DoStart);
         }
     }
@@ -105,7 +106,7 @@ public class WitchGameControll : ObjectSequence
 		WitchTweenAnim();
         canShoot = true;
 
-		float dist = Vector3.Distance(transform.localPosition, new Vector3(maxPositionIndex, transform.localPosition.y));
+		float dist = Vector3.Distance(transform.position, new Vector3(maxPositionIndex, transform.position.y));
 		// One constant hit takes 100 / distance-to-limit off the bar, so a distance of 5 gives 20
 		// per hit. A zero distance gives float infinity rather than an exception.
 		decreaseBarValue = 100 / dist;
@@ -157,6 +158,8 @@ public class WitchGameControll : ObjectSequence
 
 	void TweenComplete()
     {
+		// Each pushback ends here; the bobbing of an earlier one stops, so only one loop runs.
+		tweenAnim.Kill();
 		WitchTweenAnim();
 
         // The limit is checked against world x after each pushback. Reaching it reports the head

@@ -39,6 +39,16 @@ public class FlyBattleGameTests {
         }
     }
 
+    /// <summary>Shots that reach a witch still flying in do nothing: she takes her slot with a full bar.</summary>
+    [Fact]
+    public void AWitchFlyingInIsNotHit() {
+        using (Play p = new Play("FlyBattleGame")) {
+            p.Do("hold UpArrow 0.2", "key Space", "wait 0.3", "key Space", "wait 2.5");
+            Assert.Single(p.Show("/Witch (5, "));
+            Assert.EndsWith(" 100%", p.Show("LifeBar")[0]);
+        }
+    }
+
     [Fact]
     public void StayingInTheLasersLoses() {
         using (Play p = new Play("FlyBattleGame")) {

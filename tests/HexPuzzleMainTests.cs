@@ -17,7 +17,10 @@ public class HexPuzzleMainTests {
     public void APartOverTheBlockedCellGoesBack() {
         using (Play p = new Play("HexPuzzleMain")) {
             p.Do("drag Red1 -6.8 -1.31", "drag Blue1 -6 0.31", "wait 5");
-            p.Do("drag Green1 -6 2.5", "wait 1.5");
+            p.Do("drag Green1 -6 2.5", "wait 0.1");
+            // On its way back the part no longer lights the cells it passes over.
+            Assert.All(p.Show("Level2(Clone)/Board/Cell"), l => Assert.DoesNotContain("Highlight", l));
+            p.Do("wait 1.4");
             Assert.Single(p.Show("Level2(Clone)/Green/Green1 (3, -2.5)"));
             Assert.All(p.Show("Level2(Clone)/Board/Cell"), l => Assert.DoesNotContain("Highlight", l));
             Assert.False(p.Won);

@@ -39,4 +39,14 @@ public class PatrocleBonneGridElementTests {
             Assert.True(p.Won, p.Out);
         }
     }
+
+    /// <summary>With seed 58 the second column comes in with no like neighbours; the grid is checked
+    /// for moves only once it is full, and the full grid has some, so it is not shuffled.</summary>
+    [Fact]
+    public void TheGridIsShuffledOnlyWhenFull() {
+        using (Play p = new Play("PatrocleBonneGridElement", 58)) {
+            p.Do("wait 2");
+            Assert.DoesNotContain("No more moves", p.Out);
+        }
+    }
 }

@@ -30,6 +30,20 @@ public class PatrocleMainScriptTests {
         }
     }
 
+    /// <summary>The drain restarts from the bar's fill after each firefly hit and keeps its rate, 5% a second.</summary>
+    [Fact]
+    public void TheBarKeepsItsRateAfterEachRestart() {
+        using (Play p = new Play("PatrocleMainScript")) {
+            p.Do("wait 10");
+            for (int i = 0; i < 2; i++)
+                p.Do("click 3 -3", "wait 1", "click -13 -3", "wait 3", "click -13 -3", "wait 3");
+            int before = int.Parse(Regex.Match(p.Show("Bar (").Single(), @"(\d+)%$").Groups[1].Value);
+            p.Do("wait 1");
+            int after = int.Parse(Regex.Match(p.Show("Bar (").Single(), @"(\d+)%$").Groups[1].Value);
+            Assert.InRange(before - after, 4, 6);
+        }
+    }
+
     [Fact]
     public void TheFireflyTakesALifeEachTimeUntilNoneIsLeft() {
         using (Play p = new Play("PatrocleMainScript")) {

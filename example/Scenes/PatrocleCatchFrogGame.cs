@@ -32,6 +32,12 @@ public static partial class Scenes {
                 "....#..",
                 ".......",
                 "......." }, new[] { 2, 4 }),
+            // Level 3: the frog's corner is walled in by stones; only a jump reaches it.
+            PatrocleCatchFrogLevel("Level3", frame, new[] {
+                ".....#.",
+                ".....##",
+                ".......",
+                "......." }, new[] { 0, 6 }),
         };
     }
 

@@ -137,8 +137,11 @@ public class CheeseWordGameManager : MainGameScript {
 	{
 		ObjectSequence wordObject = word.GetComponent<ObjectSequence>();
 		Transform wordCheese = wordObject.CurrentChild.transform;
-		// Detaches the second child so it stays in place while the cheese moves to the word.
-		cheese.transform.GetChild(1).SetParent(null);
+		// Detaches the second child so it stays in place while the cheese moves to the word; it is
+		// destroyed with the round's cheese.
+		Transform plate = cheese.transform.GetChild(1);
+		plate.SetParent(null);
+		cheeseOnScreen.Add(plate);
 		cheese.transform.DOMove(wordCheese.position, 0.75f).SetEase(Ease.Linear).OnComplete(()=>{
 			wordCheese.gameObject.SetActive(false);
 		});

@@ -20,7 +20,7 @@ public class Trunk : MonoBehaviour
 
         currentTime += Time.deltaTime;
 
-        gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x + velocity * currentTime, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
+        gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x + velocity * Time.deltaTime, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
         // Fixed 5 degrees per frame, so the spin speed follows the frame rate.
         gameObject.transform.Rotate(Vector3.forward, 5f, Space.World);
         if (currentTime >= totalTime)

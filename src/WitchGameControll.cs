@@ -106,10 +106,9 @@ public class WitchGameControll : ObjectSequence
 		WitchTweenAnim();
         canShoot = true;
 
-		float dist = Vector3.Distance(transform.position, new Vector3(maxPositionIndex, transform.position.y));
 		// One constant hit takes 100 / distance-to-limit off the bar, so a distance of 5 gives 20
 		// per hit. A zero distance gives float infinity rather than an exception.
-		decreaseBarValue = 100 / dist;
+		CalcDecreaseLifeIndex();
     }
 
 	private void BulletHit(ColliderEventSystem eventTarget, Collider2D other)

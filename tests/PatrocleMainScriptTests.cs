@@ -3,6 +3,11 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 public class PatrocleMainScriptTests {
+    /// <summary>How full the dog's bar is, from "Patrocle/BarHolder/Bar (x, y) NN%".</summary>
+    static int BarPercent(Play p) {
+        return int.Parse(Regex.Match(p.Show("Bar (").Single(), @"(\d+)%$").Groups[1].Value);
+    }
+
     [Fact]
     public void FetchingEachBoneAsItAppearsWins() {
         using (Play p = new Play("PatrocleMainScript")) {
@@ -37,10 +42,9 @@ public class PatrocleMainScriptTests {
             p.Do("wait 10");
             for (int i = 0; i < 2; i++)
                 p.Do("click 3 -3", "wait 1", "click -13 -3", "wait 3", "click -13 -3", "wait 3");
-            int before = int.Parse(Regex.Match(p.Show("Bar (").Single(), @"(\d+)%$").Groups[1].Value);
+            int before = BarPercent(p);
             p.Do("wait 1");
-            int after = int.Parse(Regex.Match(p.Show("Bar (").Single(), @"(\d+)%$").Groups[1].Value);
-            Assert.InRange(before - after, 4, 6);
+            Assert.InRange(before - BarPercent(p), 4, 6);
         }
     }
 

@@ -63,7 +63,7 @@ public class CatDogBattle : MainGameScript {
 
 	currentLevelIndex = UnityEngine.Random.Range (0, Levels.Length);
 
-	currentLevel = Instantiate(Levels[currentLevelIndex], Vector3.zero, Quaternion.identity) as BattleLevelManager;
+	currentLevel = Instantiate(Levels[currentLevelIndex], Vector3.zero, Quaternion.identity);
     currentLevel.gameObject.SetActive(true);
     currentLevel.Init(charIndex);
     // Subscriptions are made after Init; events raised inside Init would not reach this class.

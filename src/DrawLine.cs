@@ -194,12 +194,9 @@ public class DrawLine : MonoBehaviour
         // Clears the drag line first; the ConnectedLine object shows the finished link.
         RemoveLine();
 
-        DrawLine DL1 = GetComponent<DrawLine>();
-        DrawLine DL2 = Other.GetComponent<DrawLine>();
+        transform.localScale = Vector3.one;
 
-        DL1.transform.localScale = Vector3.one;
-
-        Level.lastTarget = DL2.gameObject;
+        Level.lastTarget = Other.gameObject;
 
         ConnectedLine connectedLine = null;
 
@@ -207,7 +204,7 @@ public class DrawLine : MonoBehaviour
         {
             for (int j = 0; j < ConnectedLines[i].ConnectedCircles.Length; j++)
             {
-                if (ConnectedLines[i].Circles.Contains(DL1.transform) && ConnectedLines[i].Circles.Contains(DL2.transform))
+                if (ConnectedLines[i].Circles.Contains(transform) && ConnectedLines[i].Circles.Contains(Other.transform))
                 {
                     connectedLine = ConnectedLines[i];
                     break;

@@ -114,7 +114,7 @@ public class FanGameMainScript : EduUtils.Interface.MainGameScript {
 			Destroy (CurrentLevel.gameObject);
 
 		// Levels spawn at the origin, unlike the rotation game.
-		CurrentLevel = (Instantiate (Levels [currentLevelIndex], new Vector3(0,0,0), Quaternion.identity) as BooringLevelManager);
+		CurrentLevel = Instantiate (Levels [currentLevelIndex], new Vector3(0,0,0), Quaternion.identity);
 		CurrentLevel.gameObject.SetActive (true);
 
 		CurrentLevel.LevelDone += GameDone;

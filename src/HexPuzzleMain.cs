@@ -78,7 +78,7 @@ public class HexPuzzleMain : MainGameScript
             Destroy(currentLevel.gameObject);
 
 
-		currentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity) as LevelHexManager;
+		currentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
 		currentLevel.gameObject.SetActive (true);
         currentLevel.DoneLevel += LevelDOne;
 		currentLevel.DropDone += CurrentLevel_DropDone;
@@ -98,7 +98,7 @@ public class HexPuzzleMain : MainGameScript
 	void LevelDOne()
     {
 		GoodFXClip.Play();
-        ParticleSystemCleaner pszObj = Instantiate(StarsFX, Vector3.zero, Quaternion.identity) as ParticleSystemCleaner;
+        ParticleSystemCleaner pszObj = Instantiate(StarsFX, Vector3.zero, Quaternion.identity);
         pszObj.ParticleSystemDone += ParticleDone;
     }
 

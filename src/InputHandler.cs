@@ -27,10 +27,9 @@ public class InputHandler : MonoBehaviour
     {
         foreach (ObjectSequence circle in AllCircles)
         {
-            Component tmp = circle;
-            tmp.GetComponent<DrawLine>().ClickedDone += Selected;
-            tmp.GetComponent<DrawLine>().UnclickedDone += Unselected;
-            tmp.GetComponent<DrawLine>().LevelDone += DoneLevel;
+            circle.GetComponent<DrawLine>().ClickedDone += Selected;
+            circle.GetComponent<DrawLine>().UnclickedDone += Unselected;
+            circle.GetComponent<DrawLine>().LevelDone += DoneLevel;
         }
 
         // Colour choices come from the child count of the first circle, so every circle needs the

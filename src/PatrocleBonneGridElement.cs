@@ -94,10 +94,10 @@ public class PatrocleBonneGridElement : MainGameScript
             foreach (CrushCellElement connectedCell in ConnectedCells)
             {
 
-                Transform anim = (Transform)Instantiate(SpufCellAnims[connectedCell.cellIndex()], connectedCell.transform.position, Quaternion.identity);
+                Transform anim = Instantiate(SpufCellAnims[connectedCell.cellIndex()], connectedCell.transform.position, Quaternion.identity);
                 // Marking the slot empty before the slide is what lets FillEmptyCellToRight move
                 // tiles into it.
-                CellGrid[connectedCell.elementPoint.x][connectedCell.elementPoint.y].GetComponent<CrushCell>().empty = true;
+                CellGrid[connectedCell.elementPoint.x][connectedCell.elementPoint.y].empty = true;
                 Destroy(connectedCell.gameObject);
                 Destroy(anim.gameObject, 0.4f);
 
@@ -160,7 +160,7 @@ public class PatrocleBonneGridElement : MainGameScript
         {
             for (int b = 0; b < CellGrid[a].elements.Length; b++)
             {
-                if (!CellGrid[a][b].GetComponent<CrushCell>().empty)
+                if (!CellGrid[a][b].empty)
                 {
                     CrushCellElement element = CellGrid[a][b].GetComponentInChildren<CrushCellElement>();
                     bool foundBelow = false;
@@ -176,7 +176,7 @@ public class PatrocleBonneGridElement : MainGameScript
                             CrushCell cellbelow = null;
                             try
                             {
-                                cellbelow = CellGrid[point.x][point.y].GetComponent<CrushCell>();
+                                cellbelow = CellGrid[point.x][point.y];
                             }
                             catch
                             {
@@ -196,8 +196,8 @@ public class PatrocleBonneGridElement : MainGameScript
                     }
                     if (startingPoint != foundBelowPoint)
                     {
-                        CellGrid[startingPoint.x][startingPoint.y].GetComponent<CrushCell>().empty = true;
-                        CellGrid[foundBelowPoint.x][foundBelowPoint.y].GetComponent<CrushCell>().empty = false;
+                        CellGrid[startingPoint.x][startingPoint.y].empty = true;
+                        CellGrid[foundBelowPoint.x][foundBelowPoint.y].empty = false;
                         element.elementPoint = foundBelowPoint;
                         element.transform.SetParent(CellGrid[foundBelowPoint.x][foundBelowPoint.y].transform);
                         float time = tCalc.calcTime(CellGrid[startingPoint.x][startingPoint.y].transform.position, CellGrid[foundBelowPoint.x][foundBelowPoint.y].transform.position);
@@ -221,7 +221,7 @@ public class PatrocleBonneGridElement : MainGameScript
         {
             for (int b = 0; b < CellGrid[a].elements.Length; b++)
             {
-                if (!CellGrid[a][b].GetComponent<CrushCell>().empty)
+                if (!CellGrid[a][b].empty)
                 {
                     CrushCellElement element = CellGrid[a][b].GetComponentInChildren<CrushCellElement>();
                     bool foundToRight = false;
@@ -240,7 +240,7 @@ public class PatrocleBonneGridElement : MainGameScript
                             CrushCell cellRight = null;
                             try
                             {
-                                cellRight = CellGrid[point.x][point.y].GetComponent<CrushCell>();
+                                cellRight = CellGrid[point.x][point.y];
                             }
                             catch
                             {
@@ -262,8 +262,8 @@ public class PatrocleBonneGridElement : MainGameScript
                     {
                         // Emptiness flags move with the tile so later tiles in the same pass see
                         // the updated layout.
-                        CellGrid[startingPoint.x][startingPoint.y].GetComponent<CrushCell>().empty = true;
-                        CellGrid[foundRightPoint.x][foundRightPoint.y].GetComponent<CrushCell>().empty = false;
+                        CellGrid[startingPoint.x][startingPoint.y].empty = true;
+                        CellGrid[foundRightPoint.x][foundRightPoint.y].empty = false;
                         element.elementPoint = foundRightPoint;
                         element.transform.SetParent(CellGrid[foundRightPoint.x][foundRightPoint.y].transform);
                         float time = tCalc.calcTime(CellGrid[startingPoint.x][startingPoint.y].transform.position, CellGrid[foundRightPoint.x][foundRightPoint.y].transform.position);
@@ -328,7 +328,7 @@ public class PatrocleBonneGridElement : MainGameScript
             if (cell.empty)
             {
 
-                CrushCellElement element = (CrushCellElement)Instantiate(CellPrefab);
+                CrushCellElement element = Instantiate(CellPrefab);
                 element.transform.parent = cell.transform;
                 // Starts the tile offset to the right of its slot so it visibly slides in.
                 element.transform.localPosition = new Vector3(1.8f, 0, 0);

@@ -43,7 +43,7 @@ public class PatrocleGridController : ObjectSequence
 
         foreach ( var cel in Grid )
         {
-         ((CellType)cel).GetComponent<CellType>().gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += ClickedCell;
+         cel.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += ClickedCell;
         }
 
         // The position is only snapped in play mode.

@@ -200,7 +200,7 @@ public class PergamentGameManager : EduUtils.Interface.MainGameScript
 	void CreatePergamente()
 	{
 		for (int i = 0; i < pergamentPositions.Length; i++) {
-			PergamentPrefabScript pergament = Instantiate(pergamentPrefab, pergamentPositions[i].position, Quaternion.identity) as PergamentPrefabScript;
+			PergamentPrefabScript pergament = Instantiate(pergamentPrefab, pergamentPositions[i].position, Quaternion.identity);
 			pergament.wordGroup.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doPergamentClick;
 			pergamenteOnScreen.Add(pergament);
 		}

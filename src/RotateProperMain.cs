@@ -81,7 +81,7 @@ public class RotateProperMain : EduUtils.Interface.MainGameScript {
 			Destroy (currentLevel.gameObject);
 		
 		// Spawned at the prefab's own position, not the origin.
-		currentLevel = (Instantiate(Levels[currentLevelIndex], Levels[currentLevelIndex].transform.position, Quaternion.identity) as LevelManager);
+		currentLevel = Instantiate(Levels[currentLevelIndex], Levels[currentLevelIndex].transform.position, Quaternion.identity);
 		currentLevel.gameObject.SetActive (true);
 
 		currentLevel.LevelDone += GameDone;

@@ -364,7 +364,7 @@ public class SnowWordGameManager : MainGameScript
     {
         for (int i = 0; i < snowsPositionsSpawn.Length; i++)
         {
-            Transform newSnow = (Transform)Instantiate(snowPrefab, snowsPositionsSpawn[i].position, Quaternion.identity);
+            Transform newSnow = Instantiate(snowPrefab, snowsPositionsSpawn[i].position, Quaternion.identity);
             newSnow.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doSnowClick;
             snowsOnScreen.Add(newSnow);
         }

@@ -196,7 +196,7 @@ public class SunflowerManager : MainGameScript
 
         for (int a = 0; a < sunflowerPositions.Length; a++)
         {
-            Transform sunflower = (Transform)Instantiate(sunflowerPrefab, sunflowerPositions[a].position, Quaternion.identity);
+            Transform sunflower = Instantiate(sunflowerPrefab, sunflowerPositions[a].position, Quaternion.identity);
             sunflower.SetParent(sunflowerParent.transform);
             sunflower.GetChild(0).gameObject.AddComponent<MouseEventSystem>().MouseEvent += doSunflowerClick;
             sunflowersOnScreen.Add(sunflower);

@@ -446,6 +446,6 @@ public class TailorBodyController : MonoBehaviour
     public void ResetToGround()
     {
         // Sets the Rigidbody position directly and keeps the current velocity.
-        rBody.position = (Vector2)lastGroundedPosition;
+        rBody.position = lastGroundedPosition;
     }
 }

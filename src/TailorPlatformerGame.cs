@@ -211,13 +211,12 @@ public class TailorPlatformerGame :MainGameScript
    
         cLevel.gameObject.SetActive(true);
       
-      LevelElementsManager CurrentLevel = cLevel.GetComponent<LevelElementsManager>();
-      CurrentLevel.GetIndex();
+      cLevel.GetIndex();
  
         // The character always starts at the first reset point of the new level.
-        Taylor.transform.position = CurrentLevel.ResetPoints[0].position;
+        Taylor.transform.position = cLevel.ResetPoints[0].position;
         Taylor.transform.localScale = Vector3.one;
-        SetCadruNumbers(CurrentLevel);
+        SetCadruNumbers(cLevel);
         Taylor.Init();
     }
 

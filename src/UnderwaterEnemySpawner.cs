@@ -43,6 +43,6 @@ public class UnderwaterEnemySpawner : MonoBehaviour
     {
         Patrocle.TakeLife();
         // Unsubscribing makes each enemy cost at most one life.
-        eventTarget.GetComponent<ColliderEventSystem>().TriggerEntered -= patrocleHit;
+        eventTarget.TriggerEntered -= patrocleHit;
     }
 }

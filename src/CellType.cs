@@ -31,7 +31,7 @@ public class CellType : ObjectSequence
 
     public void SetCellType()
     {
-        setCurrentChildIndex( 0 );
+        setCurrentChildIndex( (int)Type.EMPTY );
         cellType = Type.EMPTY;
     }
 }

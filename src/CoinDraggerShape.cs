@@ -181,8 +181,7 @@ public class CoinDraggerShape : MonoBehaviour
     private bool checkGrid(bool moveOnX,GridPoint start,GridPoint amount)
     {
         // Valid indices run 0 to 5, which assumes a six-cell axis.
-        bool cond = getCoordinate(moveOnX,start+amount) < 0 ? false : (getCoordinate(moveOnX, start + amount) > 5 ? false : true);
-        return cond;
+        return getCoordinate(moveOnX,start+amount) < 0 ? false : (getCoordinate(moveOnX, start + amount) > 5 ? false : true);
     }
 
 

@@ -209,10 +209,9 @@ using UnityEngine.Events;
             for (int i=0; i<cellNumberToCheck; i++)
             {
 
-                  var c = horizontal ? Grid.getPositionToRight(Grid[cell.x][cell.y]) : Grid.getPositionAbove(Grid[cell.x][cell.y]);
                   // cell is moved on step by step, so it ends on the block's far cell, not on its
                   // start.
-                  cell = c;
+                  cell = horizontal ? Grid.getPositionToRight(Grid[cell.x][cell.y]) : Grid.getPositionAbove(Grid[cell.x][cell.y]);
                   Grid[cell.x][cell.y].ocuppied = true;
             }
 

@@ -134,7 +134,7 @@ public class PatrocleGridController : ObjectSequence
                 {
                     if (ActionButton != null)
                     {
-                        ActionButton(1);
+                        ActionButton((int)GameButtonsAction.ClickType.SHORN);
                     }
 
                     transform.DOLocalMove( Vector3.zero, 1).SetEase(Ease.Linear).OnComplete( () => { ActionDone( targetCell ); } );
@@ -143,7 +143,7 @@ public class PatrocleGridController : ObjectSequence
                 {
                    if (ActionButton != null)
                    {
-                     ActionButton(2);
+                     ActionButton((int)GameButtonsAction.ClickType.JUMP);
                    }
                     transform.DOLocalJump(Vector3.zero, 1, 1, 0.5f).SetEase(Ease.Linear).OnComplete(() => { ActionDone(targetCell); });
                 }

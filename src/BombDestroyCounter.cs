@@ -16,7 +16,7 @@ public class BombDestroyCounter : MonoBehaviour
     public float bombRadius;
     public Rigidbody2D rb;
 
-    private bool firstInit = false;
+    private bool timerStarted = false;
 
     private Vector3 startPos;
 
@@ -39,10 +39,10 @@ public class BombDestroyCounter : MonoBehaviour
         // Gravity above zero marks the bomb as released by the crane.
         if (rb.gravityScale > 0)
         {
-            if (!firstInit)
+            if (!timerStarted)
             {
                 BombNumber.gameObject.SetActive(true);
-                firstInit = true;
+                timerStarted = true;
                 InitTimer();
             }
 
@@ -52,7 +52,7 @@ public class BombDestroyCounter : MonoBehaviour
                 // Bomb_timer is reset from currentTime, which holds the starting value taken in
                 // Start.
                 Bomb_timer = currentTime;
-                firstInit = false;
+                timerStarted = false;
                 BombNumber.gameObject.SetActive(false);
                 DoBombExplosion();
             }

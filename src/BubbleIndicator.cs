@@ -70,24 +70,24 @@ public class BubbleIndicator : MonoBehaviour {
         if (bubble != null)
             return;
 
-        // right is true when the bone is left of the camera, and LeftBubble is then used.
-        bool right = transform.position.x < cam.transform.position.x;
+        // When the bone is left of the camera, LeftBubble is used.
+        bool boneIsLeft = transform.position.x < cam.transform.position.x;
         int toShow = -1;
-        bool c = false;
+        bool slotActive = false;
 
         // Draws until an inactive slot is found. The loop only ends if that side has at least one
         // inactive slot.
         do
         {
             toShow = BubblePosRandom.getRandom(true);
-            if (right)
-                c = LeftBubble[toShow].gameObject.activeSelf;
+            if (boneIsLeft)
+                slotActive = LeftBubble[toShow].gameObject.activeSelf;
             else
-                c = RightBubble[toShow].gameObject.activeSelf;
+                slotActive = RightBubble[toShow].gameObject.activeSelf;
 
-        } while (c);
+        } while (slotActive);
 
-        bubble = right ? LeftBubble[toShow] : RightBubble[toShow];
+        bubble = boneIsLeft ? LeftBubble[toShow] : RightBubble[toShow];
         bubble.gameObject.SetActive(true);
         bubbleBar = bubble.GetComponentInChildren<ScalingBar>();
     }

@@ -150,8 +150,8 @@ public class BuratinoSpellingGameManager : MainGameScript
     }
 
     private void CompleteBigSign() {
-        GameObject e = bigSign.GetCurrentSavedComponent<ObjectSequence>().CurrentChild;
-        e.transform.GetChild(0).gameObject.SetActive(true);
+        GameObject currentWord = bigSign.GetCurrentSavedComponent<ObjectSequence>().CurrentChild;
+        currentWord.transform.GetChild(0).gameObject.SetActive(true);
     }
 
     private void ChangeLittleSignColor(ObjectSequence littleSign) {

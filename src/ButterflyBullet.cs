@@ -27,13 +27,13 @@ public class ButterflyBullet : MonoBehaviour
     /// Index 0 to 4 picks a path; any other index returns null, which MoveBulletBad would then pass
     /// to DOPath.
     /// </summary>
-    public Vector3[] SetBulletPath(int index)
+    public Vector3[] GetBulletPath(int index)
     {
-        Vector3[] paths = null;
+        Vector3[] path = null;
 
         if (index == 0)
         {
-            paths = new Vector3[]
+            path = new Vector3[]
         {
             new Vector3(-4.59615f, 2.337713f, 0),
             new Vector3(-1.460646f, 3.295959f, 0),
@@ -48,7 +48,7 @@ public class ButterflyBullet : MonoBehaviour
         if (index == 1)
         {
 
-            paths = new Vector3[]
+            path = new Vector3[]
             {
             new Vector3(0.5274514f, 2.908038f, 0),
             new Vector3(4.212706f, 2.956528f, 0),
@@ -61,7 +61,7 @@ public class ButterflyBullet : MonoBehaviour
         }
         if (index == 2)
         {
-            paths = new Vector3[]
+            path = new Vector3[]
             {
             new Vector3(5.497695f, 2.738323f, 0),
             new Vector3(8.334371f, 0.8714501f, 0),
@@ -72,7 +72,7 @@ public class ButterflyBullet : MonoBehaviour
         }
         if (index == 3)
         {
-            paths = new Vector3[]
+            path = new Vector3[]
 {
             new Vector3 (0.5274514f, -1.601549f, 0),
             new Vector3(3.655067f, -0.07410797f, 0),
@@ -86,7 +86,7 @@ public class ButterflyBullet : MonoBehaviour
 
         if (index == 4)
         {
-            paths = new Vector3[]
+            path = new Vector3[]
             {
                 new Vector3 (5.764391f, -1.456078f, 0),
                 new Vector3 (7.94645f, 0.7259799f, 0),
@@ -97,7 +97,7 @@ public class ButterflyBullet : MonoBehaviour
             new Vector3(-7.618899f, -1.456078f, 0)
             };
         }
-        return paths;
+        return path;
     }
 
 

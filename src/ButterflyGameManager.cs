@@ -173,7 +173,7 @@ public class ButterflyGameManager : MainGameScript{
 		}else{
 			yield return new WaitForSeconds(1);
 			ButterflyBullet _bullet = CreateBullet();
-			Vector3[]_path = _bullet.SetBulletPath(butterflyOnScreen.IndexOf(tempButterfly));
+			Vector3[]_path = _bullet.GetBulletPath(butterflyOnScreen.IndexOf(tempButterfly));
 			_bullet.MoveBulletBad(_path);
 			MovePatrocleInStartPoint();
 			yield return new WaitForSeconds(_bullet.durationBad);
@@ -304,14 +304,14 @@ public class ButterflyGameManager : MainGameScript{
 		}
 	}
 
-	void PutWord(List<ButterflyPrefabScript> butterfly){
+	void PutWord(List<ButterflyPrefabScript> butterflies){
 		// A new randomizer each round; when the groups run out it resets, so groups repeat only
 		// once all have been used.
 		groupRandom = new Randomizer(wordsGroup);
-		for (int i = 0; i < butterfly.Count; i++)
+		for (int i = 0; i < butterflies.Count; i++)
 		{
 			int _index;
-			ObjectSequence _word = butterfly[i].wordGroup;
+			ObjectSequence _word = butterflies[i].wordGroup;
 			if(!groupRandom.randomRule.hasNumbersLeft()){
 				groupRandom.randomRule.Reset();
 			}

@@ -89,11 +89,11 @@ public class CatDogBattle : MainGameScript {
   }
 
   /// <summary>
-  /// player is true when the player's animal died, which ends the game as lost.
+  /// playerDeath is true when the player's animal died, which ends the game as lost.
   /// </summary>
-  private void CurrentLevel_LevelDone(bool player)
+  private void CurrentLevel_LevelDone(bool playerDeath)
   {
-    if(player)
+    if(playerDeath)
     {
       BadFXClip.Play();
       Debug.Log("END GAME BAD!");

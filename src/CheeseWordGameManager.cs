@@ -174,8 +174,8 @@ public class CheeseWordGameManager : MainGameScript {
 	private void MoveMouseOutOfScreen()
 	{
 		mouse.setCurrentChildIndex(4);
-		Vector3 randomPosition = new Vector3(mousePositionOutOfScreen, mouse.transform.position.y);
-		mouse.transform.DOJump(randomPosition, 2.5f, 1, 1).SetEase(Ease.Linear).OnComplete(()=>{
+		Vector3 outOfScreenPosition = new Vector3(mousePositionOutOfScreen, mouse.transform.position.y);
+		mouse.transform.DOJump(outOfScreenPosition, 2.5f, 1, 1).SetEase(Ease.Linear).OnComplete(()=>{
 			fadeScreen.FadeInOut(0.7f, 0.5f);
 		});
 	}

@@ -13,7 +13,7 @@ public class DoorController : TargetActivable
     public int DoorNumberChildIndex;
     public float decreaseNumberRate;
 
-    private int currnetNumberIndex;
+    private int startNumberIndex;
 
     public bool _isOpen;
     public bool WillBeTriggerWhenOpen = true;
@@ -22,7 +22,7 @@ public class DoorController : TargetActivable
 
     private void Start()
     {
-        currnetNumberIndex = DoorNumberChildIndex;
+        startNumberIndex = DoorNumberChildIndex;
     }
 
     public override void Activate()
@@ -34,7 +34,7 @@ public class DoorController : TargetActivable
 
         activate = true;
         // Pressing again resets the countdown to its starting value.
-        DoorNumberChildIndex = currnetNumberIndex;
+        DoorNumberChildIndex = startNumberIndex;
         ScreenNumber.setCurrentChildIndex(DoorNumberChildIndex);
     }
 
@@ -66,7 +66,7 @@ public class DoorController : TargetActivable
             {
                 _isOpen = false;
                 CloseDor();
-                DoorNumberChildIndex = currnetNumberIndex;
+                DoorNumberChildIndex = startNumberIndex;
             }
         }
     }

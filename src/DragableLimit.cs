@@ -27,13 +27,13 @@ public class DragableLimit : MonoBehaviour
 		if (hasClone) 
 		{
 			// Clamps the position every frame, even while it is parented to another dragged point.
-			Vector3 mousePos = transform.position;
+			Vector3 pos = transform.position;
 
-			mousePos.x = Mathf.Clamp(mousePos.x, 
+			pos.x = Mathf.Clamp(pos.x, 
 			                         this.LeftTarget.position.x + 1, 
 			                         this.RighTarget.position.x - 1);
 			
-			transform.position = mousePos;
+			transform.position = pos;
 
 			if (Input.GetMouseButtonUp (0)) {
 

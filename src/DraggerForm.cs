@@ -38,25 +38,25 @@ using UnityEngine.Events;
         void Update()
         {
             
-            Vector3 v3 = EDUCam.Instance.attachedCamera.ScreenToWorldPoint(EDUCam.Instance.mousePosition);
-            v3.z = 0;
+            Vector3 mousePos = EDUCam.Instance.attachedCamera.ScreenToWorldPoint(EDUCam.Instance.mousePosition);
+            mousePos.z = 0;
             // Locks the drag to the block's axis by keeping the cursor's other coordinate equal to
             // the block's own.
             if (horizontal)
-                v3.y = transform.position.y;
+                mousePos.y = transform.position.y;
             else 
-                v3.x = transform.position.x;
+                mousePos.x = transform.position.x;
 
 
             if (Input.GetMouseButtonDown(0))
             {
                 // The offset is taken on every click, not only a click on this block, so the block
                 // does not jump to put its centre under the cursor.
-                offset = transform.position - v3;
+                offset = transform.position - mousePos;
             }
             if (Input.GetMouseButton(0) && canDrag)
             {
-                rb.MovePosition(v3 + offset);
+                rb.MovePosition(mousePos + offset);
             }
 
             if(myTarget!=null)

@@ -34,13 +34,13 @@ public class FireFlyController : MonoBehaviour
         distValue = Random.Range(1, 2.5f);
         tCalc = new TimeCalculator(distValue, 1);
         moveIndex = Random.Range(min_X, max_X);
-        Vector3 pos2 = new Vector3(moveIndex, transform.position.y);
+        Vector3 targetPos = new Vector3(moveIndex, transform.position.y);
         Vector3 thisScale = transform.localScale;
         thisScale.x = originalScale;
         this.transform.localScale = thisScale;
         // Both legs take the same t, so the return trip lasts as long as the outward one even when
         // the distances differ.
-        float t = tCalc.calcTime(transform.position, pos2);
+        float t = tCalc.calcTime(transform.position, targetPos);
 
 
         transform.DOMoveX(moveIndex, t).SetEase(Ease.Linear).OnComplete

@@ -29,10 +29,10 @@ public class FlyController : MonoBehaviour
     void Update()
     {
         // Radius 2 is the range where the player can swat the fly.
-        Collider2D[] bees = Physics2D.OverlapCircleAll(gameObject.transform.position, 2);
-        foreach (Collider2D bee in bees)
+        Collider2D[] nearby = Physics2D.OverlapCircleAll(gameObject.transform.position, 2);
+        foreach (Collider2D other in nearby)
         {
-            if (bee.tag == "Player")
+            if (other.tag == "Player")
             {
                 // The player faces the fly when its scale sign points toward the fly's side; at
                 // equal x the previous value is kept.

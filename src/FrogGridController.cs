@@ -116,13 +116,13 @@ public class FrogGridController : ObjectSequence
         transform.SetParent( Grid[goToCell.x][goToCell.y].transform );
 
         // Facing from the step: no y change gives child 0 or 1 by x sign, else 2 or 3 by y sign.
-        GridPoint mask = cellPoint - goToCell;
+        GridPoint delta = cellPoint - goToCell;
 
-        if ( mask.y == 0 )
-            setCurrentChildIndex( mask.x < 1 ? 0 : 1 );
+        if ( delta.y == 0 )
+            setCurrentChildIndex( delta.x < 1 ? 0 : 1 );
         else
         {
-            setCurrentChildIndex( mask.y >= 1 ? 2 : 3 );
+            setCurrentChildIndex( delta.y >= 1 ? 2 : 3 );
         }
 
         cellPoint = goToCell;

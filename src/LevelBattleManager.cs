@@ -138,11 +138,11 @@ public class LevelBattleManager : MonoBehaviour
     {
         Vector3 pos = new Vector3(12, Random.Range(bottom.position.y, top.position.y));
 
-        int d = Random.Range(0, 10);
-        // d is 0 to 9 and SpawnPrefab[0] wins when d <= magnetSpawnPercentage/10, using integer
-        // division. At 80 the limit is 8, which gives 9 chances in 10. At 10 the limit is 1, which
-        // gives 2 chances in 10.
-        Transform go = Instantiate(d <= magnetSpawnPercentage/10 ? SpawnPrefab[0] : SpawnPrefab[1], pos, Quaternion.identity);
+        int roll = Random.Range(0, 10);
+        // roll is 0 to 9 and SpawnPrefab[0] wins when roll <= magnetSpawnPercentage/10, using
+        // integer division. At 80 the limit is 8, which gives 9 chances in 10. At 10 the limit is 1,
+        // which gives 2 chances in 10.
+        Transform go = Instantiate(roll <= magnetSpawnPercentage/10 ? SpawnPrefab[0] : SpawnPrefab[1], pos, Quaternion.identity);
 
         // Each "fulger(Clone)" spawn lowers the percentage by 10, and any other spawn resets it to
         // 80. It never goes below 10.

@@ -83,8 +83,8 @@ public class LineGame : MainGameScript
 
         canClick = false;
         // Advancing waits for the star effect to finish, so the level change comes after it.
-        ParticleSystemCleaner tmp = Instantiate(StarsFX, Vector3.zero, Quaternion.identity);
-        tmp.ParticleSystemDone += DoNext;        
+        ParticleSystemCleaner stars = Instantiate(StarsFX, Vector3.zero, Quaternion.identity);
+        stars.ParticleSystemDone += DoNext;        
     }
     
     void DoNext(ParticleSystemEvent target)

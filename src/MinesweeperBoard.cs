@@ -95,11 +95,11 @@ public class MinesweeperBoard : MonoBehaviour
             r = bombNumbers - currentBombNumber;
         }
 
-        int index = 0;
+        int placed = 0;
         // The center counts as one of the r bombs only when it is not yet a bomb.
         if (!mineCell.isBomb)
         {
-            index++;
+            placed++;
             putBomb(cell);
             bombsCell.Add(cell);
             r--;
@@ -110,12 +110,12 @@ public class MinesweeperBoard : MonoBehaviour
             MinesweeperCell mc = tempCell.GetComponent<MinesweeperCell>();
             if (!mc.isBomb && CanAddMine(tempCell))
             {
-                index++;
+                placed++;
                 putBomb(tempCell);
                 bombsCell.Add(tempCell);
             }
         }
-        currentBombNumber += index;
+        currentBombNumber += placed;
     }
 
     bool CompareNeighbors(GameObject cell1, GameObject cell2)
@@ -137,7 +137,7 @@ public class MinesweeperBoard : MonoBehaviour
     bool CanAddMine(GameObject cell)
     {
         
-        bool h = true;
+        bool canAdd = true;
         MinesweeperCell neigh = cell.GetComponent<MinesweeperCell>();
         for (int i = 0; i < neigh.neighborsCell.Count; i++)
         {
@@ -155,12 +155,12 @@ public class MinesweeperBoard : MonoBehaviour
             int countSize = nbNeigh.neighborsCell.Count > 4 ? 4 : (nbNeigh.neighborsCell.Count-1);
             if (count > (countSize))
             {
-                h = false;
-                return h;
+                canAdd = false;
+                return canAdd;
             }
         }
 
-        return h;
+        return canAdd;
     }
 
     void putBomb(GameObject cell)
@@ -193,15 +193,15 @@ public class MinesweeperBoard : MonoBehaviour
 
     int CellNumber(GameObject cell)
     {
-        int size = 0;
+        int bombCount = 0;
         MinesweeperCell mc = cell.GetComponent<MinesweeperCell>();
         for (int i = 0; i < mc.neighborsCell.Count; i++)
         {
             if (mc.neighborsCell[i].GetComponent<MinesweeperCell>().isBomb)
             {
-                size++;
+                bombCount++;
             }
         }
-        return size;
+        return bombCount;
     }
 }

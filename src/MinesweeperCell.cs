@@ -53,11 +53,11 @@ public class MinesweeperCell : MonoBehaviour
         GridPoint[] neighbors = board.getNeighbors(gp, true);
         for (int i = 0; i < neighbors.Length; i++)
         {
-            GameObject temp = board.getChild(neighbors[i]);
+            GameObject neighborCell = board.getChild(neighbors[i]);
             // Disabled cells are not on the board, so they are never neighbors.
-            if (temp.activeInHierarchy)
+            if (neighborCell.activeInHierarchy)
             {
-                cells.Add(temp);
+                cells.Add(neighborCell);
             }
         }
         return cells.ToArray();

@@ -69,7 +69,7 @@ public class MinesweeperGameManager : MainGameScript
         cellToClick -= bombNumbers;
         canClick = true;
 
-        DOTween.To(() => getBarPrecentage(), (val) => setBarPrecentage(val), 0, time).SetId("bar").SetEase(Ease.Linear).OnComplete(() =>
+        DOTween.To(() => getBarWidth(), (val) => setBarWidth(val), 0, time).SetId("bar").SetEase(Ease.Linear).OnComplete(() =>
         {
             RevealBomb();
         });
@@ -115,7 +115,7 @@ public class MinesweeperGameManager : MainGameScript
                 // The bar refills and a new countdown replaces the stopped one.
                 ResetBar();
 
-                DOTween.To(() => getBarPrecentage(), (val) => setBarPrecentage(val), 0, time).SetId("bar").SetEase(Ease.Linear).OnComplete(() =>
+                DOTween.To(() => getBarWidth(), (val) => setBarWidth(val), 0, time).SetId("bar").SetEase(Ease.Linear).OnComplete(() =>
                 {
                     RevealBomb();
                 });
@@ -225,12 +225,12 @@ public class MinesweeperGameManager : MainGameScript
     /// <summary>
     /// The tween animates the bar's width straight from its current value down to 0.
     /// </summary>
-    float getBarPrecentage()
+    float getBarWidth()
     {
         return barRenderer.size.x;
     }
 
-    void setBarPrecentage(float v)
+    void setBarWidth(float v)
     {
         barRenderer.size = new Vector2(v, barRenderer.size.y);
     }

@@ -38,16 +38,16 @@ public class PacmanWordArray : MonoBehaviour
         {
             j = 0;
 
-            var randWord = qRandomizer.getRandom();
+            var randWordIndex = qRandomizer.getRandom();
 
             // Only the last word sets wordToEat; charToEat counts its letters.
-            if (randWord == question[questionIndex].stringArray.Length - 1)
+            if (randWordIndex == question[questionIndex].stringArray.Length - 1)
             {
-                wordToEat = question[questionIndex].stringArray[randWord];
+                wordToEat = question[questionIndex].stringArray[randWordIndex];
                 charToEat = wordToEat.Length;
             }
             
-            int[] word = ConvertWordToIntArray(question[questionIndex].stringArray[randWord]);
+            int[] word = ConvertWordToIntArray(question[questionIndex].stringArray[randWordIndex]);
             // Starts at column 1 or later and leaves room so the word ends before the last column.
             int randomCol = UnityEngine.Random.Range(1, board.cols - word.Length);
 
@@ -58,7 +58,7 @@ public class PacmanWordArray : MonoBehaviour
                 PacmanWordCell cell = tile.GetComponent<PacmanWordCell>();
                 
                 //boolean that says if cell can be eat or not
-                if(randWord != question[questionIndex].stringArray.Length - 1)
+                if(randWordIndex != question[questionIndex].stringArray.Length - 1)
                     cell.canBeEat = false;
                 
                 cell.cellHaveChar = true;

@@ -202,19 +202,19 @@ public class PartDragger : MonoBehaviour
         });
     }
 
-    void SetDragTargetSortingOrder(bool dropped, bool revert)
+    void SetDragTargetSortingOrder(bool dragging, bool revert)
     {
         if (revert)
         {
-            // revert true with dropped true restores full scale; revert true with dropped false
+            // revert true with dragging true restores full scale; revert true with dragging false
             // shrinks the part to 0.8.
-            transform.localScale = dropped ? Vector3.one : new Vector3(.8f, .8f, .8f);
+            transform.localScale = dragging ? Vector3.one : new Vector3(.8f, .8f, .8f);
         }
 
         SpriteRenderer[] rendList = transform.GetComponentsInChildren<SpriteRenderer>();
         foreach (var item in rendList)
         {
-            if (dropped)
+            if (dragging)
             {
                 // While dragging, sort order rises by 5 so the part draws above the rest; on
                 // placement or return it is set to 3.

@@ -95,7 +95,7 @@ public class PatrocleBonneGridElement : MainGameScript
             {
 
                 Transform anim = Instantiate(SpufCellAnims[connectedCell.cellIndex()], connectedCell.transform.position, Quaternion.identity);
-                // Marking the slot empty before the slide is what lets FillEmptyCellToRight move
+                // Marking the slot empty before the slide is what lets FillEmptyCellToLeft move
                 // tiles into it.
                 CellGrid[connectedCell.elementPoint.x][connectedCell.elementPoint.y].empty = true;
                 Destroy(connectedCell.gameObject);
@@ -103,7 +103,7 @@ public class PatrocleBonneGridElement : MainGameScript
 
 
             }
-            FillEmptyCellToRight();
+            FillEmptyCellToLeft();
         }
     }
 
@@ -151,7 +151,7 @@ public class PatrocleBonneGridElement : MainGameScript
     }
 
     /// <summary>
-    /// Gravity variant that drops tiles downward; clicks use FillEmptyCellToRight instead.
+    /// Gravity variant that drops tiles downward; clicks use FillEmptyCellToLeft instead.
     /// </summary>
     void FillEmptyCells()
     {
@@ -214,7 +214,7 @@ public class PatrocleBonneGridElement : MainGameScript
     /// refill. Outer loop order matters: lower b is handled first, so a tile's left-hand neighbours
     /// have already settled.
     /// </summary>
-    void FillEmptyCellToRight()
+    void FillEmptyCellToLeft()
     {
 
         for (int a = 0; a < CellGrid.Length; a++)
@@ -224,32 +224,31 @@ public class PatrocleBonneGridElement : MainGameScript
                 if (!CellGrid[a][b].empty)
                 {
                     CrushCellElement element = CellGrid[a][b].GetComponentInChildren<CrushCellElement>();
-                    bool foundToRight = false;
-                    GridPoint foundRightPoint = new GridPoint(a, b);
+                    bool foundToLeft = false;
+                    GridPoint foundLeftPoint = new GridPoint(a, b);
                     GridPoint startingPoint = new GridPoint(a, b);
-                    while (!foundToRight)
+                    while (!foundToLeft)
                     {
-                        foundToRight = true;
-                        // Despite the names, tiles move toward index 0, the column where bones are
-                        // collected.
-                        GridPoint point = CellGrid.getPositionToLeft(foundRightPoint);
+                        foundToLeft = true;
+                        // Tiles move toward index 0, the column where bones are collected.
+                        GridPoint point = CellGrid.getPositionToLeft(foundLeftPoint);
                         // Column index below 0 means the edge was reached; the tile stays at the
                         // last empty slot found.
                         if (point.y >= 0)
                         {
-                            CrushCell cellRight = null;
+                            CrushCell cellLeft = null;
                             try
                             {
-                                cellRight = CellGrid[point.x][point.y];
+                                cellLeft = CellGrid[point.x][point.y];
                             }
                             catch
                             {
                                 Debug.Log("FUCK U");
                             }
-                            if (cellRight.empty)
+                            if (cellLeft.empty)
                             {
-                                foundToRight = false;
-                                foundRightPoint = point;
+                                foundToLeft = false;
+                                foundLeftPoint = point;
 
                             }
                         }
@@ -258,15 +257,15 @@ public class PatrocleBonneGridElement : MainGameScript
                             break;
                         }
                     }
-                    if (startingPoint != foundRightPoint)
+                    if (startingPoint != foundLeftPoint)
                     {
                         // Emptiness flags move with the tile so later tiles in the same pass see
                         // the updated layout.
                         CellGrid[startingPoint.x][startingPoint.y].empty = true;
-                        CellGrid[foundRightPoint.x][foundRightPoint.y].empty = false;
-                        element.elementPoint = foundRightPoint;
-                        element.transform.SetParent(CellGrid[foundRightPoint.x][foundRightPoint.y].transform);
-                        float time = tCalc.calcTime(CellGrid[startingPoint.x][startingPoint.y].transform.position, CellGrid[foundRightPoint.x][foundRightPoint.y].transform.position);
+                        CellGrid[foundLeftPoint.x][foundLeftPoint.y].empty = false;
+                        element.elementPoint = foundLeftPoint;
+                        element.transform.SetParent(CellGrid[foundLeftPoint.x][foundLeftPoint.y].transform);
+                        float time = tCalc.calcTime(CellGrid[startingPoint.x][startingPoint.y].transform.position, CellGrid[foundLeftPoint.x][foundLeftPoint.y].transform.position);
                         element.transform.DOLocalMove(Vector3.zero, time, false);
                     }
                 }
@@ -290,14 +289,14 @@ public class PatrocleBonneGridElement : MainGameScript
             {
                 if (CellGrid[a][b].GetComponentInChildren<CrushCellElement>())
                 {
-                    CrushCellElement element3 = CellGrid[a][b].GetComponentInChildren<CrushCellElement>();
-                    GridPoint[] neighbors = CellGrid.getNeighbors(element3.elementPoint, false);
+                    CrushCellElement tile = CellGrid[a][b].GetComponentInChildren<CrushCellElement>();
+                    GridPoint[] neighbors = CellGrid.getNeighbors(tile.elementPoint, false);
                     for (int c = 0; c < neighbors.Length; c++)
                     {
                         CrushCellElement element = CellGrid[neighbors[c].x][neighbors[c].y].GetComponentInChildren<CrushCellElement>();
                         if (element != null)
                         {
-                            if (element.cellIndex() == element3.cellIndex())
+                            if (element.cellIndex() == tile.cellIndex())
                                 return false;
                         }
                     }
@@ -319,11 +318,11 @@ public class PatrocleBonneGridElement : MainGameScript
         epochIndex++;
         // Uses the row count as the column index of the spawn column, so this assumes a square
         // grid.
-        int elementsToZeroRow = CellGrid.Length - 1;
+        int spawnColumn = CellGrid.Length - 1;
         bool hasEmpty;
         for (int a = 0; a < CellGrid.Length; a++)
         {
-            CrushCell cell = CellGrid[a][elementsToZeroRow];
+            CrushCell cell = CellGrid[a][spawnColumn];
 
             if (cell.empty)
             {
@@ -332,7 +331,7 @@ public class PatrocleBonneGridElement : MainGameScript
                 element.transform.parent = cell.transform;
                 // Starts the tile offset to the right of its slot so it visibly slides in.
                 element.transform.localPosition = new Vector3(1.8f, 0, 0);
-                element.elementPoint = new GridPoint(a, elementsToZeroRow);
+                element.elementPoint = new GridPoint(a, spawnColumn);
                 // At most one bone is on the grid at a time, and none in the first two passes.
                 if (!hasBoneOnGrid() && epochIndex > 2)
                 {
@@ -358,9 +357,9 @@ public class PatrocleBonneGridElement : MainGameScript
         }
         if (hasEmpty)
         {
-            // Recursion through FillEmptyCellToRight and the Invoke keeps refilling until no slot
+            // Recursion through FillEmptyCellToLeft and the Invoke keeps refilling until no slot
             // is empty.
-            FillEmptyCellToRight();
+            FillEmptyCellToLeft();
         }
         if (isBonneOnLastColl())
         {

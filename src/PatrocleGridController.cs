@@ -119,7 +119,7 @@ public class PatrocleGridController : ObjectSequence
                 {
                     return;
                 }
-                if (!GetCellPoint( startPoint, targetCellPoint ))
+                if (!IsWithinJumpRange( startPoint, targetCellPoint ))
                 {
                     return;
                 }
@@ -150,13 +150,13 @@ public class PatrocleGridController : ObjectSequence
 
                 // Facing uses the same rule as the frog: child 0 or 1 by x sign, else 2 or 3 by y
                 // sign.
-                GridPoint mask = startPoint - targetCellPoint;
+                GridPoint delta = startPoint - targetCellPoint;
 
-                if ( mask.y == 0 )
-                    setCurrentChildIndex( mask.x < 1 ? 0 : 1 );
+                if ( delta.y == 0 )
+                    setCurrentChildIndex( delta.x < 1 ? 0 : 1 );
                 else
                 {
-                    setCurrentChildIndex( mask.y >= 1 ? 2 : 3 );
+                    setCurrentChildIndex( delta.y >= 1 ? 2 : 3 );
                 }
 
                 // startPoint is updated right away, so ActionDone reports the new cell.
@@ -181,7 +181,7 @@ public class PatrocleGridController : ObjectSequence
 
                 GridPoint end = new GridPoint( i, j );
 
-                if ( GetCellPoint( start, end ) )
+                if ( IsWithinJumpRange( start, end ) )
                 {
                     Grid[i][j].GetComponent<SpriteRenderer>().DOFade( 0.5f, 0.1f );
                 }
@@ -204,11 +204,11 @@ public class PatrocleGridController : ObjectSequence
     /// <summary>
     /// True when end lies in the 5 by 5 square around start, i.e. both offsets between -2 and 2.
     /// </summary>
-    bool GetCellPoint( GridPoint start, GridPoint end )
+    bool IsWithinJumpRange( GridPoint start, GridPoint end )
     {
         int maxRadius = 2;
-        GridPoint mask = start - end;
-        return mask.x <= maxRadius && mask.x >= -maxRadius && mask.y <= maxRadius && mask.y >= -maxRadius;
+        GridPoint delta = start - end;
+        return delta.x <= maxRadius && delta.x >= -maxRadius && delta.y <= maxRadius && delta.y >= -maxRadius;
     }
 
     void ActionDone( CellType cell)

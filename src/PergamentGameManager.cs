@@ -141,13 +141,13 @@ public class PergamentGameManager : EduUtils.Interface.MainGameScript
 		fadeScreen.FadeInOut (0.7f, 0.5f);
     }
 
-	void ChangePergamentColor(PergamentPrefabScript pergament, bool word)
+	void ChangePergamentColor(PergamentPrefabScript pergament, bool fadeOut)
 	{
      
 
 		SpriteRenderer[] pergamentElements = pergament.GetComponentsInChildren<SpriteRenderer>();
 
-		if (word)
+		if (fadeOut)
 			foreach (SpriteRenderer sprr in pergamentElements) {
 				sprr.DOFade (0, 0.5f).SetEase (Ease.Linear);
 			}
@@ -242,9 +242,9 @@ public class PergamentGameManager : EduUtils.Interface.MainGameScript
 		canClick = true;
     }
 
-	void MoveMargin(PergamentPrefabScript gameObject, float positionRight, float positionLeft)
+	void MoveMargin(PergamentPrefabScript pergament, float positionRight, float positionLeft)
 	{
-		gameObject.pergamentRightMargin.DOLocalMoveX(positionRight, 0.5f).SetEase(Ease.Linear);
-		gameObject.pergamentLeftMargin.DOLocalMoveX(positionLeft, 0.5f).SetEase(Ease.Linear);
+		pergament.pergamentRightMargin.DOLocalMoveX(positionRight, 0.5f).SetEase(Ease.Linear);
+		pergament.pergamentLeftMargin.DOLocalMoveX(positionLeft, 0.5f).SetEase(Ease.Linear);
 	}
 }

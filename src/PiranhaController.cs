@@ -24,8 +24,8 @@ public class PiranhaController : MonoBehaviour
         // Splash only while the fish is in child 1, the pose set after the rise.
         if (other.tag == "wather" && Target.CurrentChildIndex == 1){
             // Offset lifts the splash to the water surface.
-            Vector3 fishTopPosition = new Vector3 (other.transform.position.x, other.transform.position.y + .35f);
-            Instantiate(WatherFX, fishTopPosition, Quaternion.identity);
+            Vector3 splashPosition = new Vector3 (other.transform.position.x, other.transform.position.y + .35f);
+            Instantiate(WatherFX, splashPosition, Quaternion.identity);
         }
     }
 

@@ -82,29 +82,29 @@ public class PunctonMarksManager : MainGameScript {
             // life.
             if (badMarkClick.Contains(target)) return;
 
-            bool mark = false;
+            bool goodMark = false;
 
             // Clicks stay blocked until MovePatrocle finishes the whole boat trip.
             canClick = false;
             ObjectSequence ticket = target.GetComponent<ObjectSequence>();
 
             if (marksOrder.marksOrder[currentMark] == ticket.CurrentChildIndex) {
-                mark = true;
+                goodMark = true;
                 badMarkClick.Clear();
                 // Stops the blinking and leaves the current slot on sprite 1.
                 StopSwitchSmallCircleSprite();
             }
             else {
-                mark = false;
+                goodMark = false;
                 badMarkClick.Add(target);
             }
 
-            StartCoroutine(MovePatrocle(target, mark));
+            StartCoroutine(MovePatrocle(target, goodMark));
         }
     }
 
     void MoveMarkToPaper(GameObject target) {
-        GameObject s = Instantiate(target, target.transform.position, Quaternion.identity);
+        GameObject copy = Instantiate(target, target.transform.position, Quaternion.identity);
 
         SpriteRenderer sr = target.GetComponent<SpriteRenderer>();
         sr.color = transparent;
@@ -115,15 +115,15 @@ public class PunctonMarksManager : MainGameScript {
         // incremented.
         Transform point = paper.GetCurrentSavedComponent<Transform>().GetChild(currentMark).GetChild(0);
 
-        s.transform.DOMove(point.position, 0.5f).SetEase(Ease.Linear);
-        s.GetComponent<SpriteRenderer>().DOColor(transparent, 0.5f).SetEase(Ease.Linear);
-        s.GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().DOColor(transparent, 0.5f).SetEase(Ease.Linear);
+        copy.transform.DOMove(point.position, 0.5f).SetEase(Ease.Linear);
+        copy.GetComponent<SpriteRenderer>().DOColor(transparent, 0.5f).SetEase(Ease.Linear);
+        copy.GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().DOColor(transparent, 0.5f).SetEase(Ease.Linear);
 
         // SetMarkActive reads currentMark, so it must come before the increment below.
         SetMarkActive();
         // The copy lives 0.75 s, outlasting its 0.5 s fade. The original fades back in after the
         // same 0.75 s delay.
-        GameObject.Destroy(s, 0.75f);
+        GameObject.Destroy(copy, 0.75f);
 
         sr.DOColor(normal, 0.5f).SetEase(Ease.Linear).SetDelay(.75f);
         sr2.DOColor(normal, 0.5f).SetEase(Ease.Linear).SetDelay(.75f);

@@ -263,12 +263,12 @@ public class SnowWordGameManager : MainGameScript
 
     void MoveSnowToEmptySpot()
     {
-        ObjectSequence temp = GetSentenceEmptySpot(tempSentence);
+        ObjectSequence emptySpot = GetSentenceEmptySpot(tempSentence);
 
         // Uses absolute x values, so the midpoint is computed from distances from x = 0, not from
         // the signed gap; e.g. x = -3 and x = 5 give jumpMid 4.
         float sInit = Mathf.Abs(tempSnow.transform.position.x);
-        float distanceNew = Mathf.Abs(temp.transform.position.x);
+        float distanceNew = Mathf.Abs(emptySpot.transform.position.x);
 
         float jumpMid = (sInit + distanceNew) / 2;
 
@@ -277,7 +277,7 @@ public class SnowWordGameManager : MainGameScript
         // First jump uses a negative power so the arc bends down; the second starts after the
         // first one's 0.8 s and lands in the blank.
         tempSnow.transform.DOJump(distanceToJumpUp, -4, 1, 0.8f).SetEase(Ease.Linear);
-        tempSnow.transform.DOJump(temp.transform.position, 2.5f, 1, 0.8f).SetEase(Ease.Linear).SetDelay(0.8f);
+        tempSnow.transform.DOJump(emptySpot.transform.position, 2.5f, 1, 0.8f).SetEase(Ease.Linear).SetDelay(0.8f);
     }
 
     void ChangeSnowColor(GameObject snow, float aplha, float duration)

@@ -11,7 +11,7 @@ public class SpecialCircleControl : MonoBehaviour {
 	
 	private TimeCalculator Tcalc;
 	private bool isPaused;
-	private float speed;
+	private float legDuration;
 	
 	/// <summary>
 	/// Setting the flag either pauses or resumes the running tweens, or restarts the cycle when
@@ -45,7 +45,7 @@ public class SpecialCircleControl : MonoBehaviour {
     Tcalc = new TimeCalculator (distance, 1);
     
     // The result is used as the duration of each leg between the two points.
-    speed = Tcalc.calcTime(PointA.position, PointB.position);
+    legDuration = Tcalc.calcTime(PointA.position, PointB.position);
     
     Move();
   }
@@ -61,8 +61,8 @@ public class SpecialCircleControl : MonoBehaviour {
 		}
 		// The second leg is delayed by the same duration, so it starts when the first ends; its
 		// completion restarts the loop.
-		moveTweenA = transform.DOMove(PointB.position, speed).SetEase(Ease.Linear);
-		moveTweenB = transform.DOMove(PointA.position, speed).SetDelay(speed).SetEase(Ease.Linear).OnComplete(Move);
+		moveTweenA = transform.DOMove(PointB.position, legDuration).SetEase(Ease.Linear);
+		moveTweenB = transform.DOMove(PointA.position, legDuration).SetDelay(legDuration).SetEase(Ease.Linear).OnComplete(Move);
 	}
 
 	void OnDestroy()

@@ -44,7 +44,7 @@ public class TailorBodyController : MonoBehaviour
     private IEnumerator waspsCoroutine;
     private IEnumerator imuneCoroutine;
     public event UnityAction<GameObject> CollectBreads;
-    public event UnityAction<Collider2D> StompedEnemy;
+    public event UnityAction<Collider2D> EnemyHit;
     public event UnityAction BeeHitAction;
     public event UnityAction TaylorJump;
     public event UnityAction EndLevel;
@@ -102,9 +102,9 @@ public class TailorBodyController : MonoBehaviour
         if (other.tag == "piranha" || other.tag == "fly")
         {
             Debug.Log("Take life");
-            if (StompedEnemy != null)
+            if (EnemyHit != null)
             {
-                StompedEnemy(other);
+                EnemyHit(other);
             }
             // Each piranha or fly hit costs a life and then starts three seconds of blinking.
             makeImune(3);
@@ -136,9 +136,9 @@ public class TailorBodyController : MonoBehaviour
             hit = true;
             cam.followOnX = false;
             waspsCoroutine = DoWaspsCollision(other.transform);
-            if (StompedEnemy != null)
+            if (EnemyHit != null)
             {
-                StompedEnemy(other);
+                EnemyHit(other);
             }
             StartCoroutine(waspsCoroutine);
         }
@@ -379,10 +379,10 @@ public class TailorBodyController : MonoBehaviour
     {
         for (int i = 0; i < sRenderer.Length; i++)
         {
-            Color a = sRenderer[i].color;
-            a.a = a.a == 0.5f ? 1 : 0.5f;
-            sRenderer[i].color = a;
-            if (a.a == 1 && doLastBlink)
+            Color color = sRenderer[i].color;
+            color.a = color.a == 0.5f ? 1 : 0.5f;
+            sRenderer[i].color = color;
+            if (color.a == 1 && doLastBlink)
             {
                 isImune = false;
                 CancelInvoke("doBlink");

@@ -55,7 +55,7 @@ public class TailorPlatformerGame :MainGameScript
         ShowLevel();
         Taylor.TaylorJump += TaylorJumpAction;
         Taylor.CollectBreads += TaylorCollectAction;
-        Taylor.StompedEnemy += TaylorFallenAction;
+        Taylor.EnemyHit += TaylorFallenAction;
         Taylor.EndLevel += LevelDoneEvent;
         // The fade screen is parented to the camera so it stays over the view while the camera is
         // moved back to its start position.

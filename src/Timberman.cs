@@ -107,9 +107,9 @@ public class Timberman : MonoBehaviour {
 
         // The duration scales with what is left, so the drain rate stays the same. Example:
         // precentage 50 with decreaseBarSpeed 10 gives 5 seconds.
-        float target = (bar.precentage * decreaseBarSpeed) / 100;
+        float duration = (bar.precentage * decreaseBarSpeed) / 100;
 
-        tween = DOTween.To(getBarPrecentage, setBarPrecentage, 0, target).SetEase(Ease.Linear).OnComplete(TweenDone);
+        tween = DOTween.To(getBarPrecentage, setBarPrecentage, 0, duration).SetEase(Ease.Linear).OnComplete(TweenDone);
 
         // GameDone fires when one branch or none is left. CutDone still fires afterwards.
         if (trunkManager.branches.Count <= 1) {

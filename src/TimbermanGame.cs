@@ -40,7 +40,7 @@ public class TimbermanGame : MainGameScript {
 
         timberman.TimbermanSanity += new UnityAction<bool>(Timberman_TimbermanSanity);
         timberman.CutDone += new UnityAction(Timberman_CutDone);
-        timberman.GameDone += new UnityAction(END);
+        timberman.GameDone += new UnityAction(Timberman_GameDone);
     }
 
     private void Timberman_CutDone()
@@ -52,7 +52,7 @@ public class TimbermanGame : MainGameScript {
         // branches run out.
         if (cutTrunks >= maxTrunks)
         {
-            GameDone();
+            StopNewTrunks();
         }
     }
 
@@ -83,12 +83,12 @@ public class TimbermanGame : MainGameScript {
         }
     }
 
-    private void GameDone()
+    private void StopNewTrunks()
     {
         trunkManager.noMoreTrunks = true;
     }
 
-    private void END()
+    private void Timberman_GameDone()
     {
         GoodFXClip.Play();
         timberman.canCut = false;

@@ -209,7 +209,7 @@ public class WitchGameControll : ObjectSequence
 
 		yield return new WaitForSeconds(0.3f);
 
-		GetShootType();
+		ShootByType();
 	}
 
 	void DoWitchAnim(string animName)
@@ -217,7 +217,7 @@ public class WitchGameControll : ObjectSequence
         witchAnim.Play(animName);
     }
 
-	void GetShootType()
+	void ShootByType()
 	{
 		switch (shootType)
 		{
@@ -239,15 +239,15 @@ public class WitchGameControll : ObjectSequence
 		}
 	}
 
-	IEnumerator Shoot(int startIndex, int len)
+	IEnumerator Shoot(int startIndex, int endIndex)
 	{
-		for (int i = startIndex; i < len; ++i)
+		for (int i = startIndex; i < endIndex; ++i)
 		{
 			for (int j = 0; j < maxBulletToShoot; ++j)
 			{
-				ParticleSystemCleaner em = Instantiate(witchBulletFX, Proiectiles[i].position, Quaternion.identity);
-				em.transform.LookAt2D(Proiectiles[i].transform.GetChild(0).transform);
-				em.transform.DOMove(Proiectiles[i].transform.GetChild(0).transform.position, bulletSpeed).SetEase(Ease.Linear);
+				ParticleSystemCleaner bullet = Instantiate(witchBulletFX, Proiectiles[i].position, Quaternion.identity);
+				bullet.transform.LookAt2D(Proiectiles[i].transform.GetChild(0).transform);
+				bullet.transform.DOMove(Proiectiles[i].transform.GetChild(0).transform.position, bulletSpeed).SetEase(Ease.Linear);
 				// Bullets go out 0.15 s apart, so a volley lasts directions × maxBulletToShoot ×
 				// 0.15 s.
 				yield return new WaitForSeconds(0.15f);

@@ -301,25 +301,25 @@ public class WordsDuelManager : MainGameScript
 		}
 	}
 
-	void PutWordOnFlag(ObjectSequence[] flags, int goodIndex)
+	void PutWordOnFlag(ObjectSequence[] flagWords, int goodIndex)
 	{
-		Randomizer randomBadDuo = CreateBadRandomizes(flags[0], goodIndex);
-		int val1 = Random.Range(0,2);
-		int val2 = Random.Range(0,2);
+		Randomizer randomBadDuo = CreateBadRandomizes(flagWords[0], goodIndex);
+		int synonymPick = Random.Range(0,2);
+		int antonymPick = Random.Range(0,2);
 		
-		// Each pair of flags gets exactly one good word: val2 decides which of flags 0 and 1, val1
-		// which of flags 2 and 3. Flags 0 and 1 show the antonym form, flags 2 and 3 the synonym
-		// form.
+		// Each pair of flags gets exactly one good word: antonymPick decides which of flags 0 and 1,
+		// synonymPick which of flags 2 and 3. Flags 0 and 1 show the antonym form, flags 2 and 3
+		// the synonym form.
 		int[] goodArray = new int[]
 		{
-			val2, val2 == 1 ? 0 : 1,
-			val1, val1 == 1 ? 0 : 1
+			antonymPick, antonymPick == 1 ? 0 : 1,
+			synonymPick, synonymPick == 1 ? 0 : 1
 		};
-        for (int i = 0; i < flags.Length; i++)
+        for (int i = 0; i < flagWords.Length; i++)
         {
-			flags[i].setCurrentChildIndex((goodArray[i] == 1) ? goodIndex : badIndex);
+			flagWords[i].setCurrentChildIndex((goodArray[i] == 1) ? goodIndex : badIndex);
 			// Bad flags take a random inner child, so their word kind varies.
-			flags[i].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(goodArray[i] == 1 ? (i < 2 ? 1 : 0) : randomBadDuo.getRandom());
+			flagWords[i].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(goodArray[i] == 1 ? (i < 2 ? 1 : 0) : randomBadDuo.getRandom());
 		}
 	}
 

@@ -48,9 +48,9 @@ public static partial class Scenes {
         b.Twins = new[] { a.transform };
         FanThing(two, "fan", "Fan left", -2, 2);
         FanThing(two, "fan", "Fan right", 2, 2);
-        ObstacleController bee = FanThing(two, "obstacle", "Obstacle", 1, -1).AddComponent<ObstacleController>();
-        bee.Left = Obj("Obstacle left", two.gameObject, -1, -1).transform;
-        bee.Right = Obj("Obstacle right", two.gameObject, 1, -1).transform;
+        ObstacleController obstacle = FanThing(two, "obstacle", "Obstacle", 1, -1).AddComponent<ObstacleController>();
+        obstacle.Left = Obj("Obstacle left", two.gameObject, -1, -1).transform;
+        obstacle.Right = Obj("Obstacle right", two.gameObject, 1, -1).transform;
 
         // Level 3: the circle goes up and down between (0, 2) and (0, -4), 3 s a leg.
         BooringLevelManager three = FanLevel("Level 3", out points);

@@ -137,7 +137,7 @@ namespace UnityEngine {
                 if (EngineHost.Loading || !c.go.activeInHierarchy) return;
                 c.awoken = true;
                 c.EngineAwake();
-                if (c is MonoBehaviour a) Call(a, "Awake");
+                if (c is MonoBehaviour script) Call(script, "Awake");
             }
             bool on = !c.destroyed && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
             if (on == c.onNow) return;

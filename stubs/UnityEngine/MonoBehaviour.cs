@@ -87,7 +87,7 @@ namespace UnityEngine {
             c.resumeAt = Lifecycle.clock;
             if (current is WaitForSeconds w) c.resumeAt += w.seconds;
             Coroutine inner = current as Coroutine;
-            if (current is IEnumerator e2) inner = Start(c.owner, e2, null, c);
+            if (current is IEnumerator nested) inner = Start(c.owner, nested, null, c);
             if (inner != null && !inner.done) {
                 c.waitingOn = inner;
                 inner.waiter = c;
